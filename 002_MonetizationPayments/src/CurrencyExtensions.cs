@@ -1,0 +1,27 @@
+namespace Monetization.Payments
+{
+    /// <summary>
+    /// Maps a currency to its display sign and ISO code. Any value other than Euro falls back to
+    /// dollars.
+    /// </summary>
+    public static class CurrencyExtensions
+    {
+        public static string ToCurrencySign(this Currency currency)
+        {
+            var result = currency == Currency.Euro ? "€" : "$";
+
+            return result;
+        }
+
+        /// <summary>
+        /// Returns "EUR" for Euro and "USD" for every other value, including any currency added
+        /// later.
+        /// </summary>
+        public static string ToCurrencyCode(this Currency currency)
+        {
+            var result = currency == Currency.Euro ? "EUR" : "USD";
+
+            return result;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Monetization.Payments.PriceProvidersInterfaces
+{
+    public interface IOneYearPriceProvider
+    {
+        /// <summary>
+        /// Price of the one-year licence.
+        /// </summary>
+        double GetOneYearPrice();
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using Monetization.Packs.Mega;
+using Monetization.Payments;
+using Monetization.Payments.Payments;
+using Monetization.ResultHandlers;
+using Monetization.Services;
+using Monetization.Services.AnalyticsSenders.Events;
+using Stateless;
+
+namespace Monetization.Packs.Subtitles
+{
+    public interface ISubtitlesPackStateMachine
+    {
+        /// <summary>
+        /// Arguments travel as an unchecked object array. Count and types must match what the fired
+        /// trigger expects.
+        /// </summary>
+        void Fire(SubtitlesPackStateMachineTrigger trigger, params object[] param);
+
+        event EventHandler<OfferAcceptedEventArgs> StripeShoppingCartOpening;
+        event EventHandler<OfferAcceptedEventArgs> PayPalShoppingCartOpening;
+        event EventHandler OfferShow;
+        event EventHandler DiscountOfferShow;
+        event EventHandler EnterKeyShow;
+        event EventHandler<KeyChangedEventArgs> EnterKeyTyping;
+        event EventHandler<KeyChangedEventArgs> EnterKeyAccept;
+        event EventHandler SuccessDialog;
+
+        event EventHandler<KeyChangedEventArgs> EnterKeyInstalled;
+
+        event EventHandler<SuccessfulPaymentEventArgs> StripeShoppingCartPaymentProcessSuccessful;
+        event EventHandler<PayButtonClickedEventArgs> StripeShoppingCartPayButtonClicked;
+        event EventHandler<PayPalOpenedEventArgs> PayPalTabOpened;
+
+        event EventHandler CloseStripeShoppingCart;
+
+        /// <summary>
+        /// Completed is a plain Action, so handlers get neither sender nor arguments.
+        /// </summary>
+        event Action Completed;
+
+        SubtitlesPackSellingState CurrentState { get; }
+    }
+}
