@@ -625,9 +625,7 @@ namespace Analytics.Google
 					break;
 
 				case RemoteExperimentDeterminationEvent remoteExperimentDeterminationEvent:
-					// TimeSpan.Seconds is only the seconds component, in the range 0–59, not the
-					// total. For example, an elapsed time of 75 s is sent as "15".
-					SendGoogleAnalyticsEvent(FvdExperimentsTrackingId, ExperimentService, remoteExperimentDeterminationEvent.DeterminationStatus, remoteExperimentDeterminationEvent.TimerElapsed.Seconds.ToString());
+					SendGoogleAnalyticsEvent(FvdExperimentsTrackingId, ExperimentService, remoteExperimentDeterminationEvent.DeterminationStatus, ((int)remoteExperimentDeterminationEvent.TimerElapsed.TotalSeconds).ToString());
 					break;
 
 				case ShowRemoveBrandingPopupEvent _:

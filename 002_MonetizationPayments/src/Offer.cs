@@ -26,10 +26,10 @@ namespace Monetization.Payments
             OfferType type,
             Currency currency = Currency.Usd,
             string coupon = null,
-            double previousPrice = 0)
+            double crossedOutPrice = 0)
         {
             Price = price;
-            PreviousPrice = previousPrice;
+            PreviousPrice = crossedOutPrice;
             Product = product;
             Pack = pack;
             Type = type;

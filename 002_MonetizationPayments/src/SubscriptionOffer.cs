@@ -8,7 +8,7 @@ namespace Monetization.Payments
         /// Only week, month and six-month subscriptions are accepted, so the month lookup below
         /// cannot fail for a constructed offer.
         /// </summary>
-        public SubscriptionOffer(double price, Products product, PackType pack, OfferType type, Currency currency = Currency.Usd, string coupon = null, double previousPrice = 0, double renewalPrice = 0)
+        public SubscriptionOffer(double price, Products product, PackType pack, OfferType type, Currency currency = Currency.Usd, string coupon = null, double crossedOutPrice = 0, double subscriptionPrice = 0)
         {
             if (type != OfferType.SubscriptionWeek && type != OfferType.SubscriptionMonth
                 && type != OfferType.SubscriptionSixMonths)
@@ -17,13 +17,13 @@ namespace Monetization.Payments
             }
 
             Price = price;
-            PreviousPrice = previousPrice;
+            PreviousPrice = crossedOutPrice;
             Product = product;
             Pack = pack;
             Type = type;
             Currency = currency;
             Coupon = coupon;
-            RenewalPrice = renewalPrice;
+            RenewalPrice = subscriptionPrice;
         }
 
         public double Price { get; }

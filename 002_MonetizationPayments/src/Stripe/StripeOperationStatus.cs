@@ -11,6 +11,12 @@ namespace Monetization.Payments.Stripe
         InvalidCardNumber,
         InvalidCVC,
         InvalidExpiryYear,
-        InvalidExpiryMonth
+        InvalidExpiryMonth,
+        Declined,
+        CardNumberError = InvalidCardNumber,
+        CvcError = InvalidCVC,
+        ExpireYearError = InvalidExpiryYear,
+        ExpireMonthError = InvalidExpiryMonth,
+        ReceiverMessage = Declined
     }
 }

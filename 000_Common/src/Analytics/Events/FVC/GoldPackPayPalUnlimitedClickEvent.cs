@@ -1,0 +1,9 @@
+namespace Analytics.Events.FVC
+{
+    public class GoldPackPayPalUnlimitedClickEvent : CustomWatermarkTaggedEvent
+    {
+        public GoldPackPayPalUnlimitedClickEvent(bool isCustomWatermark) : base(isCustomWatermark)
+        {
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace Analytics.Events.FVC
+{
+    public class GoldPackShowWizardFromDvdEvent : IEvent, IWizardSessionId
+    {
+        public GoldPackShowWizardFromDvdEvent(Guid wizardSessionId)
+        {
+            WizardSessionId = wizardSessionId;
+        }
+
+        public Guid WizardSessionId { get; }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace Analytics.Events.FVC
+{
+    public class GoldPackShowWizardFromMenuEvent : IEvent, IWizardSessionId
+    {
+        public GoldPackShowWizardFromMenuEvent(Guid wizardSessionId)
+        {
+            WizardSessionId = wizardSessionId;
+        }
+
+        public Guid WizardSessionId { get; }
+    }
+}

@@ -1,0 +1,17 @@
+using SplitTesting;
+
+namespace Analytics.Events.FVC.SplitTests
+{
+    public static class HideScrollBarOnFirstLaunch
+    {
+        public class FirstStartEvent : IEvent
+        {
+            public FirstStartEvent(SplitTestGroup group)
+            {
+                Group = group;
+            }
+
+            public SplitTestGroup Group { get; }
+        }
+    }
+}

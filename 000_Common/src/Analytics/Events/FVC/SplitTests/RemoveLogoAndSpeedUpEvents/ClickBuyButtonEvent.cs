@@ -1,0 +1,12 @@
+namespace Analytics.Events.FVC.SplitTests.RemoveLogoAndSpeedUpEvents
+{
+    public class ClickBuyButtonEvent : IEvent
+    {
+        public ClickBuyButtonEvent(string product)
+        {
+            Product = product;
+        }
+
+        public string Product { get; }
+    }
+}

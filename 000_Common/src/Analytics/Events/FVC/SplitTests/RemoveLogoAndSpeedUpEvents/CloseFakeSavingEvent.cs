@@ -1,0 +1,6 @@
+namespace Analytics.Events.FVC.SplitTests.RemoveLogoAndSpeedUpEvents
+{
+    public class CloseFakeSavingEvent : IEvent
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Analytics.Events.FVD.FvdRemoveBrandingAttentionPopup
+{
+    public class FvdRemoveBrandingAttentionPopupShowEvent : IEvent
+    {
+    }
+}

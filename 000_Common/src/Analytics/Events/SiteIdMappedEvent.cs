@@ -1,0 +1,12 @@
+namespace Analytics.Events
+{
+    public class SiteIdMappedEvent : IEvent
+    {
+        public SiteIdMappedEvent(bool success)
+        {
+            Success = success;
+        }
+
+        public bool Success { get; }
+    }
+}

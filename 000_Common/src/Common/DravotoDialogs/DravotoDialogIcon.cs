@@ -1,0 +1,8 @@
+namespace Common.DravotoDialogs
+{
+    public enum DravotoDialogIcon
+    {
+        None,
+        Success
+    }
+}

@@ -1,0 +1,8 @@
+namespace Common.Services
+{
+    public enum CountdownState
+    {
+        Stopped,
+        Run
+    }
+}

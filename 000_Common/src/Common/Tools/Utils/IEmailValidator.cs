@@ -1,0 +1,7 @@
+namespace Common.Tools.Utils
+{
+    public interface IEmailValidator
+    {
+        bool IsEmailValid(string email);
+    }
+}
