@@ -6,6 +6,8 @@ using SplitTesting.Tests;
 using Stubs;
 using Xunit;
 
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
     public class SplitTestingTests

@@ -27,7 +27,7 @@ namespace Monetization.Services
         /// <summary>
         /// countdown is optional and is passed to OfferViewModel as given, including null.
         /// </summary>
-        public PackViewModelsFactory(IKeyValidationTextProvider keyValidationTextProvider, IPackFormsTextProvider packFormsTextProvider, IPackFeaturesTextProvider packFeaturesTextProvider, IOfferDesignProvider offerDesignProvider, IDiscountOfferViewModelFactory discountOfferViewModelFactory, IEnumerable<IOffer> offers, bool isReferralSystemEnabled, ICountdown countdown = null)
+        public PackViewModelsFactory(IKeyValidationTextProvider keyValidationTextProvider, IPackFormsTextProvider packFormsTextProvider, IPackFeaturesTextProvider packFeaturesTextProvider, IOfferDesignProvider offerDesignProvider, IDiscountOfferViewModelFactory discountOfferViewModelFactory, IEnumerable<IOffer> offers, bool isReferralSystemEnabled = false, ICountdown countdown = null)
         {
             _keyValidationTextProvider = keyValidationTextProvider;
             _packFormsTextProvider = packFormsTextProvider;

@@ -6,6 +6,8 @@ namespace Monetization.ViewModels
     public enum OfferPricesViewType
     {
         TwoPrices,
-        ThreePrices
+        ThreePrices,
+        Right = TwoPrices,
+        Up = ThreePrices
     }
 }

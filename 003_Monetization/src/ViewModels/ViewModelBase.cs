@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Runtime.CompilerServices;
 
 namespace Monetization.ViewModels
 {
@@ -9,7 +10,7 @@ namespace Monetization.ViewModels
 		/// <summary>
 		/// Does nothing when there are no subscribers.
 		/// </summary>
-		protected void OnPropertyChanged(string propertyName)
+		protected void OnPropertyChanged([CallerMemberName] string propertyName = null)
 		{
 			PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
 		}

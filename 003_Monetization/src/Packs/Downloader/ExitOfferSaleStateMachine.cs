@@ -112,7 +112,7 @@ namespace Monetization.Packs.Downloader
                 _triggersStack.Push(trigger);
                 StateMachine<ExitOfferSellingState, ExitOfferStateMachineTrigger>.TriggerWithParameters<object> t =
                     WrapTriggerWithParameters(trigger);
-                _stateMachine.Fire(t, parameters);
+                _stateMachine.Fire<object>(t, parameters);
             }
             catch (InvalidOperationException exc)
             {

@@ -176,7 +176,7 @@ namespace Monetization.Packs.ExitOfferWithStripe
                 // All parameters travel as one object[] argument, which is why handlers cast param
                 // to object[] and read item 0.
                 var triggerWithParams = WrapTriggerWithParameters(trigger);
-                _stateMachine.Fire(triggerWithParams, parameters);
+                _stateMachine.Fire<object>(triggerWithParams, parameters);
             }
             catch (InvalidOperationException e)
             {

@@ -206,7 +206,7 @@ namespace Monetization.Packs.Mp3Pack
             {
                 _triggersStack.Push(trigger);
                 StateMachine<Mp3PackSellingState, Mp3PackStateMachineTrigger>.TriggerWithParameters<object> t = WrapTriggerWithParameters(trigger);
-                _stateMachine.Fire(t, parameters);
+                _stateMachine.Fire<object>(t, parameters);
             }
             catch (InvalidOperationException exc)
             {

@@ -1,9 +1,7 @@
 using System;
 using Monetization.Payments;
-using Monetization.Payments.Payments;
 using Monetization.ResultHandlers;
 using Monetization.Services;
-using Monetization.Services.AnalyticsSenders.Events;
 using Stateless;
 
 namespace Monetization.Packs.RemoveBranding

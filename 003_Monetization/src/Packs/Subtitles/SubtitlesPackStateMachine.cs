@@ -7,34 +7,6 @@ using Stateless;
 
 namespace Monetization.Packs.Subtitles
 {
-    /// <summary>
-    /// States ending in FromDiscount mirror the plain ones once the discount offer has been shown.
-    /// In them closing leads to Completed, and "get key" leads back to DiscountOffer instead of
-    /// Offer.
-    /// </summary>
-    public enum SubtitlesPackSellingState
-    {
-        Initial,
-        Offer,
-        DiscountOffer,
-        OpenPayPalShoppingCart,
-        OpenPayPalShoppingCartFromDiscount,
-        StripeShoppingCart,
-        PaymentProcessing,
-        OpenPayPalTab,
-        OpenPayPalTabFromDiscount,
-        StripeShoppingCartFromDiscount,
-        PaymentProcessingFromDiscount,
-        EnterKey,
-        EnterKeyFromDiscount,
-        EnterKeyTyping,
-        EnterKeyTypingFromDiscount,
-        EnterKeyAccept,
-        EnterKeyInstalled,
-        SuccessDialog,
-        Completed
-    }
-
 	/// <summary>
 	/// Stateless machine for selling the subtitles pack. Every trigger is fired through Fire, and
 	/// each step is reported to the UI by an event raised inside _wrapper.Execute.
@@ -250,7 +222,7 @@ namespace Monetization.Packs.Subtitles
                 // Fire(EnterKeyTyping, "ABC") delivers new object[] { "ABC" }. Firing with no
                 // parameters delivers an empty array, and any handler that reads element 0 then
                 // throws IndexOutOfRangeException.
-                _stateMachine.Fire(triggerWithParameters, parameters);
+                _stateMachine.Fire<object>(triggerWithParameters, parameters);
             }
             catch (InvalidOperationException exc)
             {

@@ -1,10 +1,8 @@
 using System;
 using Monetization.Packs.Mega;
 using Monetization.Payments;
-using Monetization.Payments.Payments;
 using Monetization.ResultHandlers;
 using Monetization.Services;
-using Monetization.Services.AnalyticsSenders.Events;
 using Stateless;
 
 namespace Monetization.Packs.SuperSale

@@ -122,7 +122,7 @@ namespace Monetization.Packs.SuperSpeed
                 .Permit(SuperSpeedPackStateMachineTrigger.CardPreCheckFail, SuperSpeedPackSellingState.StripeShoppingCartFromDiscount)
                 .Permit(SuperSpeedPackStateMachineTrigger.PaymentProcessSuccessful, SuperSpeedPackSellingState.StripeShoppingCartFromDiscount)
                 .Permit(SuperSpeedPackStateMachineTrigger.PaymentProcessFail, SuperSpeedPackSellingState.StripeShoppingCartFromDiscount)
-                .Permit(SuperSpeedPackStateMachineTrigger.CloseClicked, SuperSpeedPackSellingState.EnterKey)
+                .Permit(SuperSpeedPackStateMachineTrigger.CloseClicked, SuperSpeedPackSellingState.EnterKeyFromDiscount)
                 .OnEntryFrom(WrapTriggerWithParameters(SuperSpeedPackStateMachineTrigger.PayClicked), OnStripeShoppingCartPayButtonClicked);
 
             //------------------------------------------

@@ -301,7 +301,7 @@ namespace Monetization.Packs.Web
 				// The whole parameters array is passed as the single object argument, which is why
 				// each entry action casts param to object[] and reads element 0. For example,
 				// Fire(EnterKeyTyping, "AB") hands the action new object[] { "AB" }.
-				_stateMachine.Fire(t, parameters);
+				_stateMachine.Fire<object>(t, parameters);
 			}
 			catch (InvalidOperationException e)
 			{

@@ -97,7 +97,16 @@ namespace Monetization.Services.KingLevel
             ContainerViewModel.EnterKeyViewModel = _exitOfferPackViewModelsFactory.CreateEnterKeyViewModel();
             ContainerViewModel.EnterKeyViewModel.OnAcceptButtonClicked += s => CloseEnterKey();
 
-            ContainerViewModel.EnterKeyViewModel.Key = key;
+            // The Key setter drops writes while the pane is hidden, so it is shown around the set.
+            try
+            {
+                ContainerViewModel.EnterKeyViewModel.IsVisible = true;
+                ContainerViewModel.EnterKeyViewModel.Key = key;
+            }
+            finally
+            {
+                ContainerViewModel.EnterKeyViewModel.IsVisible = false;
+            }
             // The installed key is shown read-only.
             ContainerViewModel.EnterKeyViewModel.IsEnterKeyFieldDisabled = true;
             // Key was set just above, so ApplyKeyValidationResult does not reassign it.

@@ -18,7 +18,7 @@ namespace Monetization.Services.KingLevel
         private readonly IEnumerable<IOffer> _offers;
         private readonly bool _isReferralSystemEnabled;
 
-        public KingLevelExitOfferSaleViewModelsFactory(IKeyValidationTextProvider keyValidationTextProvider, IKingLevelFormTextProvider packFormsTextProvider, IEnumerable<IOffer> offers, bool isReferralSystemEnabled)
+        public KingLevelExitOfferSaleViewModelsFactory(IKeyValidationTextProvider keyValidationTextProvider, IKingLevelFormTextProvider packFormsTextProvider, IEnumerable<IOffer> offers, bool isReferralSystemEnabled = false)
         {
             _keyValidationTextProvider = keyValidationTextProvider;
             _packFormsTextProvider = packFormsTextProvider;
