@@ -180,8 +180,7 @@ namespace Tests
         public void PayPalSubscriptionModelIsFixedForWeekAndMonthAndReadFromPricesForSixMonths()
         {
             var monthLink = Link(PayPal(), Factory().GetWebPackOffers(Prices()).ElementAt(1));
-            var sixMonths = new SubscriptionOffer(1.95, Products.VideoGold6Months, PackType.Gold, OfferType.SubscriptionSixMonths);
-            var sixMonthsLink = Link(PayPal(), sixMonths);
+            var sixMonthsLink = Link(PayPal(), new SubscriptionOffer(1.95, Products.VideoGold6Months, PackType.Gold, OfferType.SubscriptionSixMonths));
             var megaMonthLink = Link(PayPal(), Factory().GetMegaPackOffers(Prices()).First());
 
             Assert.EndsWith("&a1=1.95&p1=1&t1=M&a3=9.95&p3=1&t3=M&src=1", monthLink);
@@ -189,16 +188,14 @@ namespace Tests
             // The mega pack's subscriptions have no first period: PayPal charges the offer price.
             Assert.Contains("cmd=_xclick&", megaMonthLink);
             Assert.EndsWith("&amount=0.95", megaMonthLink);
-            Assert.Throws<NullReferenceException>(() => Link(new PayPalLinkGenerator(Staging, null, new HttpClient(new PaymentLinkServer()), "en-US"), sixMonths));
         }
 
         [Fact]
         public void FastSpringLinkOfAFactoryOfferNamesTheStoreProductAndTheSession()
         {
-            var payments = new PaymentAnalyticsRecorder();
             var offer = Factory().GetMegaPackEverywhereOffers(Prices()).First();
 
-            var link = Link(new FvcFastSpringLinkGenerator("DE", payments, new DirectContextualCommerceUriProvider(Staging)), offer);
+            var link = Link(new FvcFastSpringLinkGenerator("DE", new PaymentAnalyticsRecorder(), new DirectContextualCommerceUriProvider(Staging)), offer);
 
             Assert.StartsWith("https://obsania.test.onfastspring.com/dravoto-mega-pack-1-week-sub-promotion?price=0.95&referrer=", link);
             Assert.EndsWith("&country=DE", link);

@@ -343,12 +343,6 @@ namespace Monetization.Payments
         SubscriptionWeek,
         SubscriptionMonth,
         SubscriptionSixMonths,
-        Subscription,
-        ForOneYear,
-        Perpetual,
-        WithLifeTimeSubscription,
-        Single,
-        PayAndUse,
         Discount,
         Trial,
         // Other names of the terms above; they come last so that no implicit value follows them.
@@ -361,5 +355,11 @@ namespace Monetization.Payments
         SixMonth = SubscriptionSixMonths,
         Yearly = OneYear,
         Regular1Year = Unlimited,
+        Subscription = OneYear,
+        ForOneYear = OneYear,
+        Perpetual = Unlimited,
+        WithLifeTimeSubscription = Unlimited,
+        Single = Unlimited,
+        PayAndUse = Unlimited,
     }
 }

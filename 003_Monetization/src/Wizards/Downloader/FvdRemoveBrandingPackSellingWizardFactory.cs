@@ -1,7 +1,6 @@
 using Analytics;
 using Common.Features;
 using Common.DravotoDialogs;
-using Common.Models;
 using Common.Services;
 using Common.Tools;
 using Common.Tools.License;

@@ -4,7 +4,6 @@ using Analytics.Events.FVC;
 using Analytics.Events.FVC.SplitTests.MegaPackEverywhere;
 using Analytics.Events.FVC.SplitTests.RemoveLogoAndSpeedUpEvents;
 using Common.DravotoDialogs;
-using Common.Models;
 using Common.Services;
 using Common.Tools;
 using Common.Tools.License;

@@ -1,6 +1,5 @@
 using System;
 using Analytics;
-using Common.Models;
 using Common.Tools;
 using Common.Tools.License;
 using Monetization.Packs;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Analytics;
 using Common.DravotoDialogs;
-using Common.Models;
 using Common.Services;
 using Common.Tools;
 using Common.Tools.License;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Analytics;
 using Common.Features;
 using Common.DravotoDialogs;
-using Common.Models;
 using Common.Services;
 using Common.Tools;
 using Common.Tools.License;
@@ -127,15 +126,14 @@ namespace Monetization.Wizards.Gold
 
             var discountOfferViewModelFactory =
                 new DiscountOfferViewModelFactory(discountOffer, giraffeOfferTextProvider, packFormsTextProvider);
-            // The Gold wizard always builds its view models with the RemoveLogoAndSpeedUp
-            // experiment flag on.
+            // The Gold wizard always builds its view models with the referral (free key) link on.
             var viewModelsFactory = new PackViewModelsFactory(_keyValidationTextProvider,
                                                               packFormsTextProvider,
                                                               packFeaturesTextProvider,
                                                               _offerDesignProvider,
                                                               discountOfferViewModelFactory,
                                                               offers: offerViewModels,
-                                                              isRemoveLogoAndSpeedUpExperimentUsed: true);
+                                                              isReferralSystemEnabled: true);
             var uiService = new PackSaleUiService(viewModelsFactory, _navigator, _dialogShower);
             // Every wizard starts in Initial. Nothing is shown until Start fires the first
             // trigger.

@@ -3,7 +3,6 @@ using Analytics;
 using Analytics.Events.FVC;
 using Common.Experiments.Tools;
 using Common.Features;
-using Common.Models;
 using Common.Tools;
 using Common.Tools.License;
 using Monetization.Packs;

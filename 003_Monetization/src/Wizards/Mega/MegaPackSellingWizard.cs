@@ -3,7 +3,6 @@ using Analytics;
 using Analytics.Events.FVC;
 using Analytics.Events.ShoppingCartEvents;
 using Common.Experiments.Tools;
-using Common.Models;
 using Common.Services;
 using Common.Tools;
 using Common.Tools.License;

@@ -1,7 +1,6 @@
 using Analytics;
 using Common.Experiments.Tools;
 using Common.DravotoDialogs;
-using Common.Models;
 using Common.Services;
 using Common.Tools;
 using Common.Tools.License;

@@ -2,7 +2,6 @@ using System;
 using Analytics;
 using Analytics.Events.FVC;
 using Common.Features;
-using Common.Models;
 using Common.Tools;
 using Common.Tools.License;
 using Monetization.Packs;
@@ -14,7 +13,6 @@ using Monetization.Services;
 using Monetization.Services.AnalyticsSenders;
 using Monetization.Services.ReactivateKey;
 using Monetization.ViewModels;
-using Monetization.Wizards.PackSellingWizards.Specifications.Mp3Pack;
 
 namespace Monetization.Wizards.Mp3Pack
 {

@@ -1,7 +1,6 @@
 using Analytics;
 using Common.Features;
 using Common.DravotoDialogs;
-using Common.Models;
 using Common.Services;
 using Common.Tools;
 using Common.Tools.License;
@@ -18,7 +17,6 @@ using Monetization.Services.TextProviders;
 using Monetization.Services.TextProviders.PackFeatures;
 using Monetization.Services.TextProviders.PackForms;
 using Monetization.ViewModels;
-using Monetization.Wizards.PackSellingWizards.Specifications.Mp3Pack;
 using ResMonetization = Monetization.Resources.Monetization;
 
 namespace Monetization.Wizards.Mp3Pack

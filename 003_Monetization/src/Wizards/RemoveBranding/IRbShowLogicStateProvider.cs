@@ -1,4 +1,3 @@
-using Common.StatePersistence.StatePersistenceImplementation;
 using SplitTesting;
 using SplitTesting.Tests;
 

@@ -5,7 +5,6 @@ using Analytics;
 using Analytics.Events.FVC;
 using Analytics.Events.ShoppingCartEvents;
 using Common.Features;
-using Common.Models;
 using Common.Services;
 using Common.Tools;
 using Common.Tools.License;

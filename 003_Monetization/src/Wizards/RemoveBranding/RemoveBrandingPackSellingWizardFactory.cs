@@ -2,7 +2,6 @@ using System;
 using Analytics;
 using Common.Features;
 using Common.DravotoDialogs;
-using Common.Models;
 using Common.Services;
 using Common.Tools;
 using Common.Tools.License;
@@ -10,7 +9,6 @@ using Monetization.Packs;
 using Monetization.Packs.RemoveBranding;
 using Monetization.Payments;
 using Monetization.Payments.PriceProvidersInterfaces;
-using Monetization.PureWizards.ViewModels;
 using Monetization.Services;
 using Monetization.Services.AnalyticsSenders;
 using Monetization.Services.DesignProviders;
@@ -19,7 +17,6 @@ using Monetization.Services.TextProviders;
 using Monetization.Services.TextProviders.PackFeatures;
 using Monetization.Services.TextProviders.PackForms;
 using Monetization.ViewModels;
-using Monetization.ViewModels.Offers;
 using SplitTesting;
 
 namespace Monetization.Wizards.RemoveBranding

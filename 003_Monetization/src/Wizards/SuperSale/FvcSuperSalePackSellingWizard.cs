@@ -2,7 +2,6 @@ using System;
 using Analytics;
 using Analytics.Events.FVC;
 using Analytics.Events.ShoppingCartEvents;
-using Common.Models;
 using Common.Tools;
 using Common.Tools.License;
 using Monetization.Packs;

@@ -1,6 +1,5 @@
 using System.Globalization;
 using Common.DravotoDialogs;
-using Common.Models;
 using Common.Services;
 using Common.Tools;
 using Common.Tools.License;

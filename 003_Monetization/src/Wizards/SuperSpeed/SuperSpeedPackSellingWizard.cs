@@ -4,7 +4,6 @@ using Analytics.Events.FVC;
 using Analytics.Events.FVC.SplitTests.RemoveLogoAndSpeedUpEvents;
 using Analytics.Events.ShoppingCartEvents;
 using Common.Features;
-using Common.Models;
 using Common.Tools;
 using Common.Tools.License;
 using Monetization.Packs;

@@ -1,0 +1,251 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Net.Http;
+using Analytics;
+using Analytics.Google;
+using Common.App;
+using Common.DravotoDialogs;
+using Common.Experiments.Tools;
+using Common.Features;
+using Common.Services;
+using Common.Tools;
+using Common.Tools.HashCalculators;
+using Monetization.Model.FVC;
+using Monetization.Packs;
+using Monetization.Packs.Downloader;
+using Monetization.Payments;
+using Monetization.Payments.DefaultPaymentUriProviders;
+using Monetization.Payments.PriceProvidersInterfaces;
+using Monetization.Payments.Stripe;
+using Monetization.Services;
+using Monetization.Services.AnalyticsSenders;
+using Monetization.Services.DesignProviders;
+using Monetization.Services.Giraffe;
+using Monetization.Services.ReactivateKey;
+using Monetization.Services.TextProviders;
+using Monetization.Services.TextProviders.PackInstalled;
+using Monetization.Services.TextProviders.Stripe;
+using Monetization.ViewModels;
+using Monetization.Wizards.ExitOffer;
+using Monetization.Wizards.ExitOfferWithStripe;
+using Monetization.Wizards.Gold;
+using Monetization.Wizards.Mega;
+using Monetization.Wizards.Mp3Pack;
+using Monetization.Wizards.RemoveBranding;
+using Monetization.Wizards.Subtitles;
+using Monetization.Wizards.SuperSale;
+using Monetization.Wizards.SuperSpeed;
+using Monetization.Wizards.Web;
+using Stubs;
+
+namespace Tests
+{
+    /// <summary>
+    /// The host's part for the pack selling wizards: builds every wizard factory from the library's
+    /// own prices, offers, link generators, payment systems, packs, UI services, reactivation,
+    /// referral and analytics hub, over the stand-ins of stubs/. One instance is one run of the
+    /// host; the stand-ins it holds tell what the wizards did. A pack is made per factory unless
+    /// one is handed in.
+    /// </summary>
+    public class Composition
+    {
+        private const string Country = "US";
+        private const string Culture = "en-US";
+
+        private readonly string _prices;
+
+        public Composition(string prices = "{}")
+        {
+            _prices = prices;
+            Analytics = new AnalyticsDispatcher(new IAnalyticsSender[]
+            {
+                new GoogleAnalyticsSender(new HttpClient(Collect), "client-id", "seamless-id"),
+                Events
+            });
+        }
+
+        public ConsoleNavigator Navigator { get; } = new ConsoleNavigator();
+        public UrlOpenerConsole Browser { get; } = new UrlOpenerConsole();
+        public InAppOpenerConsole InAppBrowser { get; } = new InAppOpenerConsole();
+        public GoogleAnalyticsCollectHandler Collect { get; } = new GoogleAnalyticsCollectHandler();
+        public EventRecorder Events { get; } = new EventRecorder();
+        public AnalyticsDispatcher Analytics { get; }
+        public LicenseServer LicenseServer { get; } = new LicenseServer();
+        public KeyActivationStatistics KeyActivations { get; } = new KeyActivationStatistics();
+        public PaymentAnalyticsRecorder PaymentAnalytics { get; } = new PaymentAnalyticsRecorder();
+        public StripeBillingServer Stripe { get; } = new StripeBillingServer();
+        public PaymentParametersBuilder PaymentParameters { get; } = new PaymentParametersBuilder();
+        public KeyValidationTextProvider KeyTexts { get; } = new KeyValidationTextProvider("Thank you! The pack is activated.");
+        public IExecutor Executor { get; } = new SyncExecutor();
+
+        /// <summary>
+        /// What the host's Giraffe display condition answers: whether the discount offer is shown
+        /// after the offer is closed.
+        /// </summary>
+        public bool ShowDiscountOffer { get; set; } = true;
+
+        private FixedOfferCurrencyProvider Currency { get; } = new FixedOfferCurrencyProvider(Monetization.Payments.Currency.Usd);
+        private FixedEnvironmentProvider Environment { get; } = new FixedEnvironmentProvider(ApplicationEnvironment.Production);
+        public PackOffersFactory Offers => new PackOffersFactory(Currency);
+        private IBusinessFeature Giraffe => new FvcGiraffeDisplayCondition(() => ShowDiscountOffer);
+        private PackAnalyticsSender OfferAnalytics => PackAnalyticsSender.Create();
+
+        public SubscriptionPricesProvider Prices(string pack) => new SubscriptionPricesProvider(new PriceExtractor(_prices, Country, pack),
+            0.95, 4.95, 1, "W", 1.95, 9.95, 6, "M", 29.95, 9.95, 19.95, 59.95, 14.95, 50);
+
+        public PackTwoPricesProvider UnlimitedPrices(string pack) => new PackTwoPricesProvider(new PriceExtractor(_prices, Country, pack),
+            19.95, 29.95, 14.95, 50);
+
+        public IPaymentSystem PayPal(ISubscriptionPricesProvider prices = null) => new PayPalSystem(Executor, Browser,
+            new PayPalLinkGenerator(Environment, Analytics, new HttpClient(new PaymentLinkServer()), Culture, prices), PaymentAnalytics);
+
+        private ILinkGenerator FvcFastSpringLinks => new FvcFastSpringLinkGenerator(Country, PaymentAnalytics, new DirectContextualCommerceUriProvider(Environment));
+
+        public IPaymentSystem FastSpring(ILinkGenerator links = null) => new FastSpringSystem(Executor, Browser, links ?? FvcFastSpringLinks, PaymentAnalytics);
+
+        public IPaymentSystem InAppFastSpring() => new InAppFastspringPaymentSystem(FvcFastSpringLinks, PaymentAnalytics, InAppBrowser);
+
+        public IReactivateKeyService Reactivation() => new ReactivateKeyService(new DravotoDialogShowerConsole(),
+            new ReactivateKeyApi(new ReactivationServer(), Environment), new SoftwareHashCalculator(), new ReactivateKeyTextProvider(), Analytics);
+
+        public IStripeShoppingCartViewModelFactory StripeCarts() => new StripeShoppingCartViewModelFactory(Navigator,
+            new StripeCheckoutTextProviderFactory(), new StripePayments(Stripe), new StripeLegalDocumentsOpener(Browser), Analytics,
+            new HostEmailValidator());
+
+        private INotifyDialogShower Dialog(IPackInstalledTextProvider texts) => new NotifyDialogShowerConsole(texts);
+
+        private IPack NewPack(IPack pack) => pack ?? new BasePack(new LicenseKeyStore(), LicenseServer);
+
+        public IGoldPackSellingWizardFactory Gold(IPack pack = null)
+        {
+            var prices = Prices("Gold");
+            return new GoldPackSellingWizardFactory(pack ?? new GoldPack(new LicenseKeyStore(), LicenseServer), Navigator, prices, Currency,
+                KeyTexts, LicenseServer, Dialog(new GoldPackInstalledTextProvider()), Executor, KeyActivations, Analytics, PayPal(prices),
+                Reactivation(), new ReferralSystemService(Browser, new CultureInfo(Culture)), Giraffe, Offers, PaymentParameters,
+                new DefaultOfferDesignProvider(), OfferAnalytics, OfferAnalytics, StripeCarts(), PaymentAnalytics);
+        }
+
+        public ISubtitlesPackSellingWizardFactory Subtitles(IPack pack = null)
+        {
+            var prices = Prices("Subtitles");
+            return new SubtitlesPackSellingWizardFactory(pack ?? new SubtitlesPack(new LicenseKeyStore(), LicenseServer), Navigator, prices,
+                Currency, KeyTexts, LicenseServer, Dialog(new SubtitlesPackInstalledTextProvider()), Executor, KeyActivations, Analytics,
+                PayPal(prices), Reactivation(), Giraffe, Offers, new DefaultOfferDesignProvider(), OfferAnalytics, OfferAnalytics, StripeCarts(),
+                PaymentAnalytics);
+        }
+
+        public IRemoveBrandingPackSellingWizardFactory RemoveBranding(IPack pack = null, ICountdown countdown = null)
+        {
+            var prices = Prices("RemoveBranding");
+            return new RemoveBrandingPackSellingWizardFactory(NewPack(pack), Navigator, prices, Currency, KeyTexts, LicenseServer,
+                Dialog(new RemoveBrandingPackInstalledTextProvider()), Executor, KeyActivations, Analytics, PayPal(prices), Reactivation(),
+                Giraffe, Offers, PaymentParameters, () => new DefaultOfferDesignProvider(), OfferAnalytics, OfferAnalytics, StripeCarts(),
+                PaymentAnalytics, countdown);
+        }
+
+        public ISuperSpeedPackSellingWizardFactory SuperSpeed(IPack pack = null)
+        {
+            var prices = Prices("SuperSpeed");
+            return new SuperSpeedPackSellingWizardFactory(pack ?? new SuperSpeedPack(new LicenseKeyStore(), LicenseServer), Navigator, prices,
+                Currency, KeyTexts, new AlreadyHaveKeyTextProvidersFactory(), LicenseServer, Dialog(new SuperSpeedPackInstalledTextProvider()),
+                Executor, KeyActivations, Analytics, PayPal(prices), FastSpring(), InAppFastSpring(), new AlwaysNotCompatibleCompatibilityChecker(),
+                Reactivation(), Giraffe, Offers, new DefaultOfferDesignProvider(), OfferAnalytics, OfferAnalytics, StripeCarts(), PaymentAnalytics);
+        }
+
+        public IWebPackSellingWizardFactory Web(IPack pack = null)
+        {
+            var prices = Prices("Web");
+            return new WebPackSellingWizardFactory(pack ?? new WebPack(new LicenseKeyStore(), LicenseServer), Navigator, prices, Currency,
+                KeyTexts, LicenseServer, Dialog(new WebPackInstalledTextProvider()), Executor, KeyActivations, Analytics, PayPal(prices),
+                Reactivation(), Giraffe, Offers, new DefaultOfferDesignProvider(), OfferAnalytics, OfferAnalytics, StripeCarts(), PaymentAnalytics);
+        }
+
+        public IMp3PackSellingWizardFactory Mp3(IPack pack = null)
+        {
+            var prices = Prices("Mp3");
+            return new Mp3PackSellingWizardFactory(NewPack(pack), Navigator, prices, Currency, KeyTexts, LicenseServer,
+                Dialog(new PackInstalledTextProvider("Mp3 Pack")), Executor, KeyActivations, Analytics, PayPal(prices), Reactivation(),
+                new ReferralSystemService(Browser, new CultureInfo(Culture)), Giraffe, Offers, new DefaultOfferDesignProvider(), OfferAnalytics,
+                OfferAnalytics, StripeCarts(), PaymentAnalytics, PaymentParameters);
+        }
+
+        public IMegaPackSellingWizardFactory Mega(IPack pack = null)
+        {
+            var prices = Prices("Mega");
+            return new MegaPackSellingWizardFactory(pack ?? new MegaPack(new LicenseKeyStore(), LicenseServer), Navigator, prices, KeyTexts,
+                LicenseServer, Dialog(new MegaPackInstalledTextProvider()), Executor, KeyActivations, Analytics, PayPal(prices), Reactivation(),
+                Offers, new MegaPackOfferDesignProvider(), OfferAnalytics, PaymentParameters, StripeCarts(), PaymentAnalytics);
+        }
+
+        /// <summary>
+        /// Its offer analytics go to the MegaPackEverywhere split test, which must have been added.
+        /// </summary>
+        public IMegaPackSellingWizardFactory MegaEverywhere(IPack pack = null)
+        {
+            var prices = Prices("MegaEverywhere");
+            return new MegaPackEverywhereSellingWizardFactory(pack ?? new MegaPack(new LicenseKeyStore(), LicenseServer), Navigator, prices,
+                Currency, KeyTexts, LicenseServer, Dialog(new MegaPackInstalledTextProvider()), Executor, KeyActivations, Analytics,
+                PayPal(prices), FastSpring(), InAppFastSpring(), new AlwaysNotCompatibleCompatibilityChecker(), Reactivation(), Giraffe, Offers,
+                new MegaPackEverywhereOfferDesignProvider(), new MegaPackEverywhereOfferAnalyticsSender(Analytics), PaymentParameters,
+                new MegaPackEverywhereDiscountOfferAnalyticsSender(Analytics));
+        }
+
+        public IFvcSuperSalePackSellingWizardFactory FvcSuperSale(IPack pack = null)
+        {
+            return new FvcSuperSalePackSellingWizardFactory(pack ?? new SuperSalePack(new LicenseKeyStore(), LicenseServer), Navigator, KeyTexts,
+                LicenseServer, Dialog(new SuperSalePackInstalledTextProvider()), Executor, KeyActivations, Analytics, UnlimitedPrices("SuperSale"),
+                PayPal(), Reactivation(), Offers, Currency, OfferAnalytics,
+                new SuperSalePacksSetModel(SuperSalePacksSet.GoldBrandingPremium, 39.95, 19.95), new CultureInfo(Culture), StripeCarts(),
+                PaymentAnalytics, PaymentParameters);
+        }
+
+        /// <summary>
+        /// The King level exit offer of the video downloader: one unlimited premium pack offer paid
+        /// by PayPal or FastSpring.
+        /// </summary>
+        public IPackThroughExitOfferSellingWizardFactory FvdExitOffer(IPack pack = null)
+        {
+            return new FvdPackThroughExitOfferSellingWizardFactory(pack ?? new PremiumPack(new LicenseKeyStore(), LicenseServer),
+                Products.DravotoVideoDownloaderUnlimitedLifetime, Analytics, Navigator, UnlimitedPrices("ExitOffer"), Currency, KeyTexts,
+                LicenseServer, Dialog(new PremiumPackInstalledTextProvider()), Executor, KeyActivations, PayPal(),
+                FastSpring(new FvdFastSpringContextualCommerceLinkGenerator(Country, PaymentAnalytics, Environment)), Reactivation(),
+                new ExitOfferEventsFactory(App.Fvd));
+        }
+
+        /// <summary>
+        /// Its wizards build ExitOfferTextProvider, which needs WPF: CreateInstance does not run
+        /// under Mono.
+        /// </summary>
+        public IPackThroughExitOfferSellingWizardFactory FvcExitOffer(IPack pack = null)
+        {
+            return new FvcPackThroughExitOfferSellingWizardFactory(pack ?? new GoldPack(new LicenseKeyStore(), LicenseServer), Analytics,
+                Navigator, UnlimitedPrices("ExitOffer"), Currency, KeyTexts, LicenseServer, Dialog(new GoldPackInstalledTextProvider()),
+                Executor, KeyActivations, PayPal(), Reactivation(), Offers, new ExitOfferEventsFactory(App.Fvc), PaymentAnalytics, StripeCarts());
+        }
+
+        /// <summary>
+        /// Its wizards build TrialExitOfferTextProvider, which needs WPF: CreateInstance does not
+        /// run under Mono.
+        /// </summary>
+        public IPackThroughExitOfferSellingWizardFactory TrialExitOffer(IPack pack = null)
+        {
+            return new TrialAfterExitOfferSellingWizardFactory(pack ?? new MegaPack(new LicenseKeyStore(), LicenseServer), Analytics,
+                Navigator, KeyTexts, LicenseServer, Dialog(new MegaPackInstalledTextProvider()), Executor, KeyActivations, FastSpring(),
+                InAppFastSpring(), new AlwaysNotCompatibleCompatibilityChecker(), Reactivation());
+        }
+
+        /// <summary>
+        /// Records every event the hub hands on, for the tests to read.
+        /// </summary>
+        public class EventRecorder : IAnalyticsSender
+        {
+            public List<IEvent> All { get; } = new List<IEvent>();
+
+            public bool Send(IEvent e)
+            {
+                All.Add(e);
+                return true;
+            }
+        }
+    }
+}
