@@ -7,6 +7,7 @@ using Analytics.Events.FVC.SplitTests.MegaPackEverywhere;
 using Analytics.Events.KingLevel;
 using Analytics.Events.ShoppingCartEvents;
 using Common.Tools;
+using Example;
 using Microsoft.Win32;
 using Monetization.Packs;
 using Monetization.Packs.Downloader;
@@ -41,10 +42,26 @@ namespace Tests
     {
         private const string Key = "ABCD-EFGH-1234";
 
-        private readonly Composition _host = new Composition();
+        private readonly EventRecorder _events = new EventRecorder();
+        private readonly Composition _host;
+
+        /// <summary>
+        /// Records every event the hub hands on.
+        /// </summary>
+        private class EventRecorder : IAnalyticsSender
+        {
+            public System.Collections.Generic.List<IEvent> All { get; } = new System.Collections.Generic.List<IEvent>();
+
+            public bool Send(IEvent e)
+            {
+                All.Add(e);
+                return true;
+            }
+        }
 
         public WizardsTests()
         {
+            _host = new Composition("{}", _events);
             // MegaPackEverywhere is added for the Mega everywhere analytics; its Disabled group keeps
             // the Gold exit offer.
             var service = new SplitTestingService(new SettingsVariantStorage(),
@@ -125,14 +142,14 @@ namespace Tests
             var start = Create(family, () => completed++);
 
             start();
-            Assert.Contains(_host.Events.All, e => e.GetType() == showEvent);
+            Assert.Contains(_events.All, e => e.GetType() == showEvent);
             Assert.Null(_host.Browser.LastUrl);
             Press("PayPalCommand");
 
             Assert.StartsWith("https://www.paypal.com/cgi-bin/webscr?", _host.Browser.LastUrl.AbsoluteUri);
             Assert.Contains("item_name=" + product + "&", _host.Browser.LastUrl.AbsoluteUri);
             Assert.Single(_host.PaymentAnalytics.SessionIds);
-            Assert.Contains(_host.Events.All, e => e.GetType() == payPalEvent);
+            Assert.Contains(_events.All, e => e.GetType() == payPalEvent);
             var enterKey = EnterKey;
             Assert.True(((IViewModelWithVisibility)enterKey).IsVisible);
             Type(Key);
@@ -159,7 +176,7 @@ namespace Tests
 
             Press("CloseCommand");
 
-            Assert.Equal(applies, _host.Events.All.OfType<GiraffeGoldPackShowFormEvent>().Any());
+            Assert.Equal(applies, _events.All.OfType<GiraffeGoldPackShowFormEvent>().Any());
             if (!applies)
             {
                 Assert.Equal(1, completed);
@@ -170,7 +187,7 @@ namespace Tests
             Assert.Equal(GoldPackSellingState.DiscountOffer, wizard.State);
             Press("PayPalCommand");
             Assert.Contains("&amount=14.95", _host.Browser.LastUrl.AbsoluteUri);
-            Assert.Single(_host.Events.All.OfType<GiraffeGoldPackPayPalClickEvent>());
+            Assert.Single(_events.All.OfType<GiraffeGoldPackPayPalClickEvent>());
             Assert.Equal(GoldPackSellingState.EnterKeyFromDiscount, wizard.State);
             Press("CloseCommand");
             Assert.Equal(1, completed);
@@ -214,7 +231,7 @@ namespace Tests
             Assert.Equal(Key, EnterKey.Key);
             Assert.True(EnterKey.IsEnterKeyFieldDisabled);
             Assert.Equal(_host.KeyTexts.ThankYouText, EnterKey.Text);
-            Assert.Empty(_host.Events.All);
+            Assert.Empty(_events.All);
             Press("CloseCommand");
             Assert.Equal(GoldPackSellingState.Initial, wizard.State);
             Assert.Equal(0, completed);
@@ -227,7 +244,7 @@ namespace Tests
             wizard.Start();
             Press("PayWithCardCommand");
             var cart = Assert.IsType<StripeShoppingCartViewModel>(Window);
-            Assert.Single(_host.Events.All.OfType<StripeShoppingCartShowEvent>());
+            Assert.Single(_events.All.OfType<StripeShoppingCartShowEvent>());
 
             ConsoleNavigator.SetProperty(cart, "CardNumber", "4242 4242 4242 4242");
             ConsoleNavigator.SetProperty(cart, "Month", "12");
@@ -238,7 +255,7 @@ namespace Tests
 
             Assert.Equal(StripeShoppingCartState.Fail, cart.State);
             Assert.Equal("Your card was declined.", cart.StripeErrorMessage);
-            Assert.Single(_host.Events.All.OfType<PayButtonClick>());
+            Assert.Single(_events.All.OfType<PayButtonClick>());
             Assert.Equal(GoldPackSellingState.StripeShoppingCart, wizard.State);
             Press("CloseCommand");
             Assert.DoesNotContain(cart, _host.Navigator.OpenViewModels);
@@ -270,7 +287,7 @@ namespace Tests
 
                 Assert.True(shown.Wait(0));
                 Assert.True(shown.Wait(TimeSpan.FromSeconds(20)));
-                Assert.Equal(2, _host.Events.All.OfType<RemoveBrandingPackShowPurchaseFormEvent>().Count());
+                Assert.Equal(2, _events.All.OfType<RemoveBrandingPackShowPurchaseFormEvent>().Count());
                 showLogic.CountDownFinished();
 
                 new RbShowLogic(showOffer, new RbShowLogicStateProvider(new Regedit(keyPath))).UserClosedOffer();
@@ -290,10 +307,10 @@ namespace Tests
             var declines = 0;
             declined.OfferDeclined += () => declines++;
             declined.Start();
-            Assert.IsType<ExitOfferOpened>(_host.Events.All.First());
+            Assert.IsType<ExitOfferOpened>(_events.All.First());
             Press("CloseCommand");
             Assert.Equal(1, declines);
-            Assert.IsType<ExitOfferClosed>(_host.Events.All.Last());
+            Assert.IsType<ExitOfferClosed>(_events.All.Last());
             Assert.Null(_host.Browser.LastUrl);
 
             var accepted = factory.CreateInstance();
@@ -304,7 +321,7 @@ namespace Tests
 
             Assert.Equal(1, accepts);
             Assert.StartsWith("https://obsania.onfastspring.com/dravotovideodownloaderpremiumpackunlimited?", _host.Browser.LastUrl.AbsoluteUri);
-            Assert.Single(_host.Events.All.OfType<ExitOfferFastSpringUnlimitedClickEvent>());
+            Assert.Single(_events.All.OfType<ExitOfferFastSpringUnlimitedClickEvent>());
             Assert.Equal(ExitOfferSellingState.EnterKey, ((FvdPackThroughExitOfferSellingWizard)accepted).State);
             Type(Key);
             Assert.Equal(_host.KeyTexts.UnsuccessfulCaseHandlingInstructionsText, EnterKey.Text);
@@ -336,8 +353,8 @@ namespace Tests
             Assert.EndsWith("&discount_amount=10", _host.Browser.LastUrl.AbsoluteUri);
             Assert.DoesNotContain(cart, _host.Navigator.OpenViewModels);
             Assert.Equal(StripeExitOfferSellingState.EnterKey, wizard.State);
-            Assert.Equal(new[] { "Stripe", "PP" }, _host.Events.All.OfType<ClickPaymentButtonEvent>().Select(e => e.PaymentSystem));
-            Assert.Single(_host.Events.All.OfType<PayPalOpened>());
+            Assert.Equal(new[] { "Stripe", "PP" }, _events.All.OfType<ClickPaymentButtonEvent>().Select(e => e.PaymentSystem));
+            Assert.Single(_events.All.OfType<PayPalOpened>());
         }
 
         /// <summary>
@@ -368,7 +385,7 @@ namespace Tests
             Assert.Equal(ExitOfferSellingState.EnterKey, wizard.State);
             Press("CloseCommand");
             Assert.Equal(1, declines);
-            Assert.Empty(_host.Events.All);
+            Assert.Empty(_events.All);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Globalization;
 using System.Net.Http;
 using Analytics;
@@ -23,9 +24,13 @@ using Monetization.Services.DesignProviders;
 using Monetization.Services.Giraffe;
 using Monetization.Services.ReactivateKey;
 using Monetization.Services.TextProviders;
+using Monetization.Services.TextProviders.PackFeatures;
+using Monetization.Services.TextProviders.PackForms;
 using Monetization.Services.TextProviders.PackInstalled;
 using Monetization.Services.TextProviders.Stripe;
 using Monetization.ViewModels;
+using Monetization.Wizards;
+using Monetization.Wizards.Downloader;
 using Monetization.Wizards.ExitOffer;
 using Monetization.Wizards.ExitOfferWithStripe;
 using Monetization.Wizards.Gold;
@@ -38,7 +43,7 @@ using Monetization.Wizards.SuperSpeed;
 using Monetization.Wizards.Web;
 using Stubs;
 
-namespace Tests
+namespace Example
 {
     /// <summary>
     /// The host's part for the pack selling wizards: builds every wizard factory from the library's
@@ -54,21 +59,19 @@ namespace Tests
 
         private readonly string _prices;
 
-        public Composition(string prices = "{}")
+        public Composition(string prices = "{}", params IAnalyticsSender[] moreSenders)
         {
             _prices = prices;
             Analytics = new AnalyticsDispatcher(new IAnalyticsSender[]
             {
-                new GoogleAnalyticsSender(new HttpClient(Collect), "client-id", "seamless-id"),
-                Events
-            });
+                new GoogleAnalyticsSender(new HttpClient(Collect), "client-id", "seamless-id")
+            }.Concat(moreSenders));
         }
 
         public ConsoleNavigator Navigator { get; } = new ConsoleNavigator();
         public UrlOpenerConsole Browser { get; } = new UrlOpenerConsole();
         public InAppOpenerConsole InAppBrowser { get; } = new InAppOpenerConsole();
         public GoogleAnalyticsCollectHandler Collect { get; } = new GoogleAnalyticsCollectHandler();
-        public EventRecorder Events { get; } = new EventRecorder();
         public AnalyticsDispatcher Analytics { get; }
         public LicenseServer LicenseServer { get; } = new LicenseServer();
         public KeyActivationStatistics KeyActivations { get; } = new KeyActivationStatistics();
@@ -84,9 +87,10 @@ namespace Tests
         /// </summary>
         public bool ShowDiscountOffer { get; set; } = true;
 
-        private FixedOfferCurrencyProvider Currency { get; } = new FixedOfferCurrencyProvider(Monetization.Payments.Currency.Usd);
+        public FixedOfferCurrencyProvider Currency { get; } = new FixedOfferCurrencyProvider(Monetization.Payments.Currency.Usd);
         private FixedEnvironmentProvider Environment { get; } = new FixedEnvironmentProvider(ApplicationEnvironment.Production);
         public PackOffersFactory Offers => new PackOffersFactory(Currency);
+        public UnlimitedDownloadsGift Gift { get; } = new UnlimitedDownloadsGift();
         private IBusinessFeature Giraffe => new FvcGiraffeDisplayCondition(() => ShowDiscountOffer);
         private PackAnalyticsSender OfferAnalytics => PackAnalyticsSender.Create();
 
@@ -234,18 +238,51 @@ namespace Tests
                 InAppFastSpring(), new AlwaysNotCompatibleCompatibilityChecker(), Reactivation());
         }
 
-        /// <summary>
-        /// Records every event the hub hands on, for the tests to read.
-        /// </summary>
-        public class EventRecorder : IAnalyticsSender
+        public IPremiumPackSellingWizardFactory Premium(IPack pack = null)
         {
-            public List<IEvent> All { get; } = new List<IEvent>();
+            var prices = new SubscriptionPricesProvider(new PriceExtractor(_prices, Country, "Premium"),
+                1.95, 9.95, 1, "M", 4.95, 39.95, 6, "M", 59.95, 19.95, 79.95, 99.95, 29.95, 50);
+            return new FvdRemoveBrandingPackSellingWizardFactory(pack ?? new PremiumPack(new LicenseKeyStore(), LicenseServer), Navigator,
+                Currency, KeyTexts, LicenseServer, Dialog(new PremiumPackInstalledTextProvider()), Executor, KeyActivations, PayPal(),
+                FastSpring(new FvdFastSpringContextualCommerceLinkGenerator(Country, PaymentAnalytics, Environment)),
+                new FvdRemoveBrandingPackFormsTextProvider(), new PremiumPackFeaturesTextProvider(), Reactivation(),
+                new FvdGiraffeDisplayCondition(() => ShowDiscountOffer), Gift, Analytics, PaymentParameters, new FvdPackOffersFactory(Currency),
+                prices, prices);
+        }
 
-            public bool Send(IEvent e)
-            {
-                All.Add(e);
-                return true;
-            }
+        public IFvdSuperSalePackSellingWizardFactory FvdSuperSale(IPack pack = null)
+        {
+            return new FvdSuperSalePackSellingWizardFactory(pack ?? new SuperSalePack(new LicenseKeyStore(), LicenseServer), Navigator, KeyTexts,
+                new AlreadyHaveKeyTextProvidersFactory(), LicenseServer, Dialog(new SuperSalePackInstalledTextProvider()), Executor,
+                KeyActivations, Analytics, UnlimitedPrices("SuperSale"), PayPal(), FastSpring(), InAppFastSpring(),
+                new AlwaysNotCompatibleCompatibilityChecker(), Reactivation(), new ReferralSystemService(Browser, new CultureInfo(Culture)),
+                Offers, Currency, OfferAnalytics, new SuperSalePacksSetModel(SuperSalePacksSet.GoldBrandingPremium, 39.95, 19.95),
+                new CultureInfo(Culture));
+        }
+
+        public IInfinitePackSellingWizardFactory Infinite(IPack pack = null)
+        {
+            var prices = UnlimitedPrices("Infinite");
+            return new InfinitePackSellingWizardFactory(NewPack(pack), Navigator, Currency, prices, prices, KeyTexts, LicenseServer,
+                Dialog(new InfinitePackInstalledTextProvider()), Executor, KeyActivations, Analytics, PayPal(),
+                FastSpring(new FacFastSpringLinkGenerator()), Reactivation());
+        }
+
+        public IAlreadyHaveKeyWizardFactory AlreadyHaveKey(IPack pack = null)
+        {
+            return new AlreadyHaveKeyWizardFactory(pack ?? new GoldPack(new LicenseKeyStore(), LicenseServer), Navigator,
+                new AlreadyHaveKeyTextProvidersFactory(), LicenseServer, Reactivation(), KeyActivations,
+                Dialog(new GoldPackInstalledTextProvider()), Analytics, new HostApplicationShortName("FVD"));
+        }
+
+        /// <summary>
+        /// The host's entry: every family's factory. The exit offer is the downloader's King level
+        /// one, which runs under Mono; the super sale is the downloader's unless fvcSuperSale is set.
+        /// </summary>
+        public SellingWizardsManager Manager(bool fvcSuperSale = false)
+        {
+            return new SellingWizardsManager(Gold(), Subtitles(), RemoveBranding(), SuperSpeed(), Web(), Mp3(), Mega(), MegaEverywhere(),
+                fvcSuperSale ? null : FvdSuperSale(), FvcSuperSale(), FvdExitOffer(), AlreadyHaveKey(), TrialExitOffer());
         }
     }
 }
