@@ -933,12 +933,13 @@ namespace Analytics.Google
 
 		private string GetExitOfferGaCategory(App app)
 		{
-			// Only Fvc and Fac map to a category. Any other app throws NotSupportedException out
+			// Fvc, Fac and Fvd share the category. Any other app throws NotSupportedException out
 			// of Send.
 			switch (app)
 			{
 				case App.Fvc:
 				case App.Fac:
+				case App.Fvd:
 					return "Exit Popup";
 				default:
 					throw new NotSupportedException(string.Format("Unknown application {0}", app));

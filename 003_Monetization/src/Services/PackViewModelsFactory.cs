@@ -25,9 +25,10 @@ namespace Monetization.Services
         private readonly ICountdown _countdown;
 
         /// <summary>
-        /// countdown is optional and is passed to OfferViewModel as given, including null.
+        /// countdown is optional and is passed to OfferViewModel as given, including null. No view
+        /// model reads isRemoveLogoAndSpeedUpExperimentUsed.
         /// </summary>
-        public PackViewModelsFactory(IKeyValidationTextProvider keyValidationTextProvider, IPackFormsTextProvider packFormsTextProvider, IPackFeaturesTextProvider packFeaturesTextProvider, IOfferDesignProvider offerDesignProvider, IDiscountOfferViewModelFactory discountOfferViewModelFactory, IEnumerable<IOffer> offers, bool isReferralSystemEnabled = false, ICountdown countdown = null)
+        public PackViewModelsFactory(IKeyValidationTextProvider keyValidationTextProvider, IPackFormsTextProvider packFormsTextProvider, IPackFeaturesTextProvider packFeaturesTextProvider, IOfferDesignProvider offerDesignProvider, IDiscountOfferViewModelFactory discountOfferViewModelFactory, IEnumerable<IOffer> offers, bool isReferralSystemEnabled = false, ICountdown countdown = null, bool isRemoveLogoAndSpeedUpExperimentUsed = false)
         {
             _keyValidationTextProvider = keyValidationTextProvider;
             _packFormsTextProvider = packFormsTextProvider;

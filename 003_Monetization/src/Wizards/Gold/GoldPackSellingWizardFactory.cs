@@ -126,14 +126,15 @@ namespace Monetization.Wizards.Gold
 
             var discountOfferViewModelFactory =
                 new DiscountOfferViewModelFactory(discountOffer, giraffeOfferTextProvider, packFormsTextProvider);
-            // The Gold wizard always builds its view models with the referral (free key) link on.
+            // The Gold wizard always builds its view models with the RemoveLogoAndSpeedUp
+            // experiment flag on.
             var viewModelsFactory = new PackViewModelsFactory(_keyValidationTextProvider,
                                                               packFormsTextProvider,
                                                               packFeaturesTextProvider,
                                                               _offerDesignProvider,
                                                               discountOfferViewModelFactory,
                                                               offers: offerViewModels,
-                                                              isReferralSystemEnabled: true);
+                                                              isRemoveLogoAndSpeedUpExperimentUsed: true);
             var uiService = new PackSaleUiService(viewModelsFactory, _navigator, _dialogShower);
             // Every wizard starts in Initial. Nothing is shown until Start fires the first
             // trigger.
