@@ -215,6 +215,7 @@ namespace Tests
             Assert.EndsWith("&currency=EUR", Link(new FacFastSpringLinkGenerator(), lifetime));
             Assert.StartsWith("https://sites.fastspring.com/obsaniatest/product/dravotoaudioconverterinfinitepackunlimitedppt?",
                 Link(new FacFastspringWithPaypalLinkGenerator(), lifetime));
+            SplitTestsWith(Forced("AdvancedCrossSale", "Disabled"), s => s.AddSplitTest<AdvancedCrossSaleSplitTest>());
             Assert.StartsWith("https://obsania.test.onfastspring.com/fvd-premium-pack-subscription-1-month?", Link(downloader, premium[0]));
             Assert.StartsWith("https://obsania.test.onfastspring.com/dravotovideodownloaderpremiumpackunlimited?", Link(downloader, premium[2]));
 

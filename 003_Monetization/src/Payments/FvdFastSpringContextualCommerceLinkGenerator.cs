@@ -74,18 +74,15 @@ namespace Monetization.Payments
                 case Products.DravotoVideoDownloaderPremiumPackForOneMonthSubscription:
                     // The split-test group is read on every call, so the same product can map to
                     // different identifiers for different users. The Enabled group gets the
-                    // promotion variant, and every other group, or a test that was never added,
-                    // gets the plain one.
-                    if (SplitTests.WasAdded<AdvancedCrossSaleSplitTest>() &&
-                        SplitTests.GetSplitTestGroupFor<AdvancedCrossSaleSplitTest>() ==
+                    // promotion variant, and every other group gets the plain one.
+                    if (SplitTests.GetSplitTestGroupFor<AdvancedCrossSaleSplitTest>() ==
                         AdvancedCrossSaleSplitTest.Groups.Enabled)
                     {
                         return "fvd-premium-pack-subscription-1-month-with-promotion";
                     }
                     return "fvd-premium-pack-subscription-1-month";
                 case Products.DravotoVideoDownloaderPremiumPackForSixMonthsSubscription:
-                    if (SplitTests.WasAdded<AdvancedCrossSaleSplitTest>() &&
-                        SplitTests.GetSplitTestGroupFor<AdvancedCrossSaleSplitTest>() ==
+                    if (SplitTests.GetSplitTestGroupFor<AdvancedCrossSaleSplitTest>() ==
                         AdvancedCrossSaleSplitTest.Groups.Enabled)
                     {
                         return "fvd-premium-pack-subscription-6-months-with-promotion";

@@ -40,8 +40,8 @@ namespace Monetization.Services.ReactivateKey
         {
             try
             {
-                // The guid is lowercased before sending, while the key is sent as given (escaped for the query).
-                var url = new Uri(string.Format("{0}/Reactivation/reactivate.php?key={1}&guid={2}", ReactivationHostName, Uri.EscapeDataString(key), guid.ToLower()));
+                // The guid is lowercased before sending, while the key is sent as given.
+                var url = new Uri(string.Format("{0}/Reactivation/reactivate.php?key={1}&guid={2}", ReactivationHostName, key, guid.ToLower()));
                 var response = _client.GetString(url);
                 var result = JsonConvert.DeserializeObject<ReactivateResponse>(response);
 
