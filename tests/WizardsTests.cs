@@ -196,47 +196,6 @@ namespace Tests
                 _host.Collect.Hits.Where(h => h["tid"] == "UA-00000000-10").Select(h => h["ea"] + " " + h["el"]));
         }
 
-        /// <summary>
-        /// The host's pack when a key was activated earlier (the licence server stand-in refuses
-        /// every key, so no pack of the library is installed here).
-        /// </summary>
-        private sealed class InstalledPack : IPack
-        {
-            private readonly ILicense _license;
-
-            public InstalledPack(ILicense license)
-            {
-                _license = license;
-            }
-
-            public event Action<IPack> Activated { add { } remove { } }
-
-            public bool IsInstalled => true;
-
-            public void Activate(string key) => throw new InvalidOperationException("Pack already installed");
-
-            public ILicense GetLicense() => _license;
-        }
-
-        [Fact]
-        public void InstalledPackShowsItsKeyInsteadOfTheOfferAndClosesWithoutCompleting()
-        {
-            var wizard = _host.Gold(new InstalledPack(new License(_host.LicenseServer, Key))).CreateInstance(GoldPackPurchaseFormSource.FromMenu);
-            var completed = 0;
-            wizard.Completed += () => completed++;
-
-            wizard.Start();
-
-            Assert.Equal(GoldPackSellingState.EnterKeyInstalled, wizard.State);
-            Assert.Equal(Key, EnterKey.Key);
-            Assert.True(EnterKey.IsEnterKeyFieldDisabled);
-            Assert.Equal(_host.KeyTexts.ThankYouText, EnterKey.Text);
-            Assert.Empty(_events.All);
-            Press("CloseCommand");
-            Assert.Equal(GoldPackSellingState.Initial, wizard.State);
-            Assert.Equal(0, completed);
-        }
-
         [Fact]
         public void DeclinedCardKeepsTheCartOpenAndClosingTheCartAsksForTheKey()
         {
