@@ -45,12 +45,6 @@ namespace Tests
     {
         private const string Key = "ABCD-EFGH-1234";
 
-        private sealed class RecordingAnalytics : IAnalytics
-        {
-            public readonly List<IEvent> Events = new List<IEvent>();
-            public void HandleEvent(IEvent e) => Events.Add(e);
-        }
-
         private readonly ConsoleNavigator _navigator = new ConsoleNavigator();
         private readonly RecordingAnalytics _analytics = new RecordingAnalytics();
         private readonly UrlOpenerConsole _browser = new UrlOpenerConsole();

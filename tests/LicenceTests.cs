@@ -17,16 +17,6 @@ namespace Tests
 {
     public class LicenceTests
     {
-        private class EventLog : IAnalytics
-        {
-            public List<IEvent> Events { get; } = new List<IEvent>();
-
-            public void HandleEvent(IEvent e)
-            {
-                Events.Add(e);
-            }
-        }
-
         private static ReactivateKeyService CreateReactivateKeyService(Common.Interfaces.IWebClient server, IAnalytics analytics, DravotoDialogShowerConsole dialogs)
         {
             // Composed as ReactivateKeyServiceFactory composes it, with the host's dialog shower and
@@ -74,7 +64,7 @@ namespace Tests
         [Fact]
         public void RefusedReactivationSendsFailedEventAndShowsTryAgainDate()
         {
-            var analytics = new EventLog();
+            var analytics = new RecordingAnalytics();
             var dialogs = new DravotoDialogShowerConsole();
             var service = CreateReactivateKeyService(new ReactivationServer(30), analytics, dialogs);
 
@@ -118,7 +108,7 @@ namespace Tests
         [Fact]
         public void UnreachableReactivationServerGivesFalseWithoutDialog()
         {
-            var analytics = new EventLog();
+            var analytics = new RecordingAnalytics();
             var dialogs = new DravotoDialogShowerConsole();
             // The real HTTP client: the reactivation host cannot be reached from here.
             var service = CreateReactivateKeyService(new WebClient(), analytics, dialogs);

@@ -22,12 +22,6 @@ namespace Tests
     {
         private const string DefaultPayPalLink = "https://www.paypal.com/cgi-bin/webscr?cmd=_xclick&business=paypal%40vendor.example&amount=99";
 
-        private class RecordingAnalytics : IAnalytics
-        {
-            public readonly List<IEvent> Events = new List<IEvent>();
-            public void HandleEvent(IEvent e) => Events.Add(e);
-        }
-
         private class UnreachableNetwork : HttpMessageHandler
         {
             protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)

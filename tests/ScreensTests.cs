@@ -67,12 +67,6 @@ namespace Tests
             public void HandleReactivateKey(string key) => Calls.Add("Reactivate " + key);
         }
 
-        private sealed class RecordingAnalytics : IAnalytics
-        {
-            public readonly List<IEvent> Events = new List<IEvent>();
-            public void HandleEvent(IEvent e) => Events.Add(e);
-        }
-
         private readonly ConsoleNavigator _navigator = new ConsoleNavigator();
         private readonly Wizard _wizard = new Wizard();
         private readonly KeyValidationTextProvider _keyTexts = new KeyValidationTextProvider(ThankYou);
