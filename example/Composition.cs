@@ -49,8 +49,8 @@ namespace Example
     /// The host's part for the pack selling wizards: builds every wizard factory from the library's
     /// own prices, offers, link generators, payment systems, packs, UI services, reactivation,
     /// referral and analytics hub, over the stand-ins of stubs/. One instance is one run of the
-    /// host; the stand-ins it holds tell what the wizards did. A pack is made per factory unless
-    /// one is handed in.
+    /// host; the stand-ins it holds tell what the wizards did. Each factory gets its own pack and
+    /// its own licence server, so a key refused for one pack leaves the others' keys alone.
     /// </summary>
     public class Composition
     {
@@ -73,6 +73,9 @@ namespace Example
         public InAppOpenerConsole InAppBrowser { get; } = new InAppOpenerConsole();
         public GoogleAnalyticsCollectHandler Collect { get; } = new GoogleAnalyticsCollectHandler();
         public AnalyticsDispatcher Analytics { get; }
+        /// <summary>
+        /// For a wizard built by hand; each factory below has its own.
+        /// </summary>
         public LicenseServer LicenseServer { get; } = new LicenseServer();
         public KeyActivationStatistics KeyActivations { get; } = new KeyActivationStatistics();
         public PaymentAnalyticsRecorder PaymentAnalytics { get; } = new PaymentAnalyticsRecorder();
@@ -118,86 +121,95 @@ namespace Example
 
         private INotifyDialogShower Dialog(IPackInstalledTextProvider texts) => new NotifyDialogShowerConsole(texts);
 
-        private IPack NewPack(IPack pack) => pack ?? new BasePack(new LicenseKeyStore(), LicenseServer);
+        private static IPack NewPack(LicenseServer licenseServer) => new BasePack(new LicenseKeyStore(), licenseServer);
 
-        public IGoldPackSellingWizardFactory Gold(IPack pack = null)
+        public IGoldPackSellingWizardFactory Gold()
         {
+            var licenseServer = new LicenseServer();
             var prices = Prices("Gold");
-            return new GoldPackSellingWizardFactory(pack ?? new GoldPack(new LicenseKeyStore(), LicenseServer), Navigator, prices, Currency,
-                KeyTexts, LicenseServer, Dialog(new GoldPackInstalledTextProvider()), Executor, KeyActivations, Analytics, PayPal(prices),
+            return new GoldPackSellingWizardFactory(new GoldPack(new LicenseKeyStore(), licenseServer), Navigator, prices, Currency,
+                KeyTexts, licenseServer, Dialog(new GoldPackInstalledTextProvider()), Executor, KeyActivations, Analytics, PayPal(prices),
                 Reactivation(), new ReferralSystemService(Browser, new CultureInfo(Culture)), Giraffe, Offers, PaymentParameters,
                 new DefaultOfferDesignProvider(), OfferAnalytics, OfferAnalytics, StripeCarts(), PaymentAnalytics);
         }
 
-        public ISubtitlesPackSellingWizardFactory Subtitles(IPack pack = null)
+        public ISubtitlesPackSellingWizardFactory Subtitles()
         {
+            var licenseServer = new LicenseServer();
             var prices = Prices("Subtitles");
-            return new SubtitlesPackSellingWizardFactory(pack ?? new SubtitlesPack(new LicenseKeyStore(), LicenseServer), Navigator, prices,
-                Currency, KeyTexts, LicenseServer, Dialog(new SubtitlesPackInstalledTextProvider()), Executor, KeyActivations, Analytics,
+            return new SubtitlesPackSellingWizardFactory(new SubtitlesPack(new LicenseKeyStore(), licenseServer), Navigator, prices,
+                Currency, KeyTexts, licenseServer, Dialog(new SubtitlesPackInstalledTextProvider()), Executor, KeyActivations, Analytics,
                 PayPal(prices), Reactivation(), Giraffe, Offers, new DefaultOfferDesignProvider(), OfferAnalytics, OfferAnalytics, StripeCarts(),
                 PaymentAnalytics);
         }
 
-        public IRemoveBrandingPackSellingWizardFactory RemoveBranding(IPack pack = null, ICountdown countdown = null)
+        public IRemoveBrandingPackSellingWizardFactory RemoveBranding(ICountdown countdown = null)
         {
+            var licenseServer = new LicenseServer();
             var prices = Prices("RemoveBranding");
-            return new RemoveBrandingPackSellingWizardFactory(NewPack(pack), Navigator, prices, Currency, KeyTexts, LicenseServer,
+            return new RemoveBrandingPackSellingWizardFactory(NewPack(licenseServer), Navigator, prices, Currency, KeyTexts, licenseServer,
                 Dialog(new RemoveBrandingPackInstalledTextProvider()), Executor, KeyActivations, Analytics, PayPal(prices), Reactivation(),
                 Giraffe, Offers, PaymentParameters, () => new DefaultOfferDesignProvider(), OfferAnalytics, OfferAnalytics, StripeCarts(),
                 PaymentAnalytics, countdown);
         }
 
-        public ISuperSpeedPackSellingWizardFactory SuperSpeed(IPack pack = null)
+        public ISuperSpeedPackSellingWizardFactory SuperSpeed()
         {
+            var licenseServer = new LicenseServer();
             var prices = Prices("SuperSpeed");
-            return new SuperSpeedPackSellingWizardFactory(pack ?? new SuperSpeedPack(new LicenseKeyStore(), LicenseServer), Navigator, prices,
-                Currency, KeyTexts, new AlreadyHaveKeyTextProvidersFactory(), LicenseServer, Dialog(new SuperSpeedPackInstalledTextProvider()),
+            return new SuperSpeedPackSellingWizardFactory(new SuperSpeedPack(new LicenseKeyStore(), licenseServer), Navigator, prices,
+                Currency, KeyTexts, new AlreadyHaveKeyTextProvidersFactory(), licenseServer, Dialog(new SuperSpeedPackInstalledTextProvider()),
                 Executor, KeyActivations, Analytics, PayPal(prices), FastSpring(), InAppFastSpring(), new AlwaysNotCompatibleCompatibilityChecker(),
                 Reactivation(), Giraffe, Offers, new DefaultOfferDesignProvider(), OfferAnalytics, OfferAnalytics, StripeCarts(), PaymentAnalytics);
         }
 
-        public IWebPackSellingWizardFactory Web(IPack pack = null)
+        public IWebPackSellingWizardFactory Web()
         {
+            var licenseServer = new LicenseServer();
             var prices = Prices("Web");
-            return new WebPackSellingWizardFactory(pack ?? new WebPack(new LicenseKeyStore(), LicenseServer), Navigator, prices, Currency,
-                KeyTexts, LicenseServer, Dialog(new WebPackInstalledTextProvider()), Executor, KeyActivations, Analytics, PayPal(prices),
+            return new WebPackSellingWizardFactory(new WebPack(new LicenseKeyStore(), licenseServer), Navigator, prices, Currency,
+                KeyTexts, licenseServer, Dialog(new WebPackInstalledTextProvider()), Executor, KeyActivations, Analytics, PayPal(prices),
                 Reactivation(), Giraffe, Offers, new DefaultOfferDesignProvider(), OfferAnalytics, OfferAnalytics, StripeCarts(), PaymentAnalytics);
         }
 
-        public IMp3PackSellingWizardFactory Mp3(IPack pack = null)
+        public IMp3PackSellingWizardFactory Mp3()
         {
+            var licenseServer = new LicenseServer();
             var prices = Prices("Mp3");
-            return new Mp3PackSellingWizardFactory(NewPack(pack), Navigator, prices, Currency, KeyTexts, LicenseServer,
+            return new Mp3PackSellingWizardFactory(NewPack(licenseServer), Navigator, prices, Currency, KeyTexts, licenseServer,
                 Dialog(new PackInstalledTextProvider("Mp3 Pack")), Executor, KeyActivations, Analytics, PayPal(prices), Reactivation(),
                 new ReferralSystemService(Browser, new CultureInfo(Culture)), Giraffe, Offers, new DefaultOfferDesignProvider(), OfferAnalytics,
                 OfferAnalytics, StripeCarts(), PaymentAnalytics, PaymentParameters);
         }
 
-        public IMegaPackSellingWizardFactory Mega(IPack pack = null)
+        public IMegaPackSellingWizardFactory Mega()
         {
+            var licenseServer = new LicenseServer();
             var prices = Prices("Mega");
-            return new MegaPackSellingWizardFactory(pack ?? new MegaPack(new LicenseKeyStore(), LicenseServer), Navigator, prices, KeyTexts,
-                LicenseServer, Dialog(new MegaPackInstalledTextProvider()), Executor, KeyActivations, Analytics, PayPal(prices), Reactivation(),
+            return new MegaPackSellingWizardFactory(new MegaPack(new LicenseKeyStore(), licenseServer), Navigator, prices, KeyTexts,
+                licenseServer, Dialog(new MegaPackInstalledTextProvider()), Executor, KeyActivations, Analytics, PayPal(prices), Reactivation(),
                 Offers, new MegaPackOfferDesignProvider(), OfferAnalytics, PaymentParameters, StripeCarts(), PaymentAnalytics);
         }
 
         /// <summary>
         /// Its offer analytics go to the MegaPackEverywhere split test, which must have been added.
         /// </summary>
-        public IMegaPackSellingWizardFactory MegaEverywhere(IPack pack = null)
+        public IMegaPackSellingWizardFactory MegaEverywhere()
         {
+            var licenseServer = new LicenseServer();
             var prices = Prices("MegaEverywhere");
-            return new MegaPackEverywhereSellingWizardFactory(pack ?? new MegaPack(new LicenseKeyStore(), LicenseServer), Navigator, prices,
-                Currency, KeyTexts, LicenseServer, Dialog(new MegaPackInstalledTextProvider()), Executor, KeyActivations, Analytics,
+            return new MegaPackEverywhereSellingWizardFactory(new MegaPack(new LicenseKeyStore(), licenseServer), Navigator, prices,
+                Currency, KeyTexts, licenseServer, Dialog(new MegaPackInstalledTextProvider()), Executor, KeyActivations, Analytics,
                 PayPal(prices), FastSpring(), InAppFastSpring(), new AlwaysNotCompatibleCompatibilityChecker(), Reactivation(), Giraffe, Offers,
                 new MegaPackEverywhereOfferDesignProvider(), new MegaPackEverywhereOfferAnalyticsSender(Analytics), PaymentParameters,
                 new MegaPackEverywhereDiscountOfferAnalyticsSender(Analytics));
         }
 
-        public IFvcSuperSalePackSellingWizardFactory FvcSuperSale(IPack pack = null)
+        public IFvcSuperSalePackSellingWizardFactory FvcSuperSale()
         {
-            return new FvcSuperSalePackSellingWizardFactory(pack ?? new SuperSalePack(new LicenseKeyStore(), LicenseServer), Navigator, KeyTexts,
-                LicenseServer, Dialog(new SuperSalePackInstalledTextProvider()), Executor, KeyActivations, Analytics, UnlimitedPrices("SuperSale"),
+            var licenseServer = new LicenseServer();
+            return new FvcSuperSalePackSellingWizardFactory(new SuperSalePack(new LicenseKeyStore(), licenseServer), Navigator, KeyTexts,
+                licenseServer, Dialog(new SuperSalePackInstalledTextProvider()), Executor, KeyActivations, Analytics, UnlimitedPrices("SuperSale"),
                 PayPal(), Reactivation(), Offers, Currency, OfferAnalytics,
                 new SuperSalePacksSetModel(SuperSalePacksSet.GoldBrandingPremium, 39.95, 19.95), new CultureInfo(Culture), StripeCarts(),
                 PaymentAnalytics, PaymentParameters);
@@ -207,11 +219,12 @@ namespace Example
         /// The King level exit offer of the video downloader: one unlimited premium pack offer paid
         /// by PayPal or FastSpring.
         /// </summary>
-        public IPackThroughExitOfferSellingWizardFactory FvdExitOffer(IPack pack = null)
+        public IPackThroughExitOfferSellingWizardFactory FvdExitOffer()
         {
-            return new FvdPackThroughExitOfferSellingWizardFactory(pack ?? new PremiumPack(new LicenseKeyStore(), LicenseServer),
+            var licenseServer = new LicenseServer();
+            return new FvdPackThroughExitOfferSellingWizardFactory(new PremiumPack(new LicenseKeyStore(), licenseServer),
                 Products.DravotoVideoDownloaderUnlimitedLifetime, Analytics, Navigator, UnlimitedPrices("ExitOffer"), Currency, KeyTexts,
-                LicenseServer, Dialog(new PremiumPackInstalledTextProvider()), Executor, KeyActivations, PayPal(),
+                licenseServer, Dialog(new PremiumPackInstalledTextProvider()), Executor, KeyActivations, PayPal(),
                 FastSpring(new FvdFastSpringContextualCommerceLinkGenerator(Country, PaymentAnalytics, Environment)), Reactivation(),
                 new ExitOfferEventsFactory(App.Fvd));
         }
@@ -220,10 +233,11 @@ namespace Example
         /// Its wizards build ExitOfferTextProvider, which needs WPF: CreateInstance does not run
         /// under Mono.
         /// </summary>
-        public IPackThroughExitOfferSellingWizardFactory FvcExitOffer(IPack pack = null)
+        public IPackThroughExitOfferSellingWizardFactory FvcExitOffer()
         {
-            return new FvcPackThroughExitOfferSellingWizardFactory(pack ?? new GoldPack(new LicenseKeyStore(), LicenseServer), Analytics,
-                Navigator, UnlimitedPrices("ExitOffer"), Currency, KeyTexts, LicenseServer, Dialog(new GoldPackInstalledTextProvider()),
+            var licenseServer = new LicenseServer();
+            return new FvcPackThroughExitOfferSellingWizardFactory(new GoldPack(new LicenseKeyStore(), licenseServer), Analytics,
+                Navigator, UnlimitedPrices("ExitOffer"), Currency, KeyTexts, licenseServer, Dialog(new GoldPackInstalledTextProvider()),
                 Executor, KeyActivations, PayPal(), Reactivation(), Offers, new ExitOfferEventsFactory(App.Fvc), PaymentAnalytics, StripeCarts());
         }
 
@@ -231,47 +245,52 @@ namespace Example
         /// Its wizards build TrialExitOfferTextProvider, which needs WPF: CreateInstance does not
         /// run under Mono.
         /// </summary>
-        public IPackThroughExitOfferSellingWizardFactory TrialExitOffer(IPack pack = null)
+        public IPackThroughExitOfferSellingWizardFactory TrialExitOffer()
         {
-            return new TrialAfterExitOfferSellingWizardFactory(pack ?? new MegaPack(new LicenseKeyStore(), LicenseServer), Analytics,
-                Navigator, KeyTexts, LicenseServer, Dialog(new MegaPackInstalledTextProvider()), Executor, KeyActivations, FastSpring(),
+            var licenseServer = new LicenseServer();
+            return new TrialAfterExitOfferSellingWizardFactory(new MegaPack(new LicenseKeyStore(), licenseServer), Analytics,
+                Navigator, KeyTexts, licenseServer, Dialog(new MegaPackInstalledTextProvider()), Executor, KeyActivations, FastSpring(),
                 InAppFastSpring(), new AlwaysNotCompatibleCompatibilityChecker(), Reactivation());
         }
 
-        public IPremiumPackSellingWizardFactory Premium(IPack pack = null)
+        public IPremiumPackSellingWizardFactory Premium()
         {
+            var licenseServer = new LicenseServer();
             var prices = new SubscriptionPricesProvider(new PriceExtractor(_prices, Country, "Premium"),
                 1.95, 9.95, 1, "M", 4.95, 39.95, 6, "M", 59.95, 19.95, 79.95, 99.95, 29.95, 50);
-            return new FvdRemoveBrandingPackSellingWizardFactory(pack ?? new PremiumPack(new LicenseKeyStore(), LicenseServer), Navigator,
-                Currency, KeyTexts, LicenseServer, Dialog(new PremiumPackInstalledTextProvider()), Executor, KeyActivations, PayPal(),
+            return new FvdRemoveBrandingPackSellingWizardFactory(new PremiumPack(new LicenseKeyStore(), licenseServer), Navigator,
+                Currency, KeyTexts, licenseServer, Dialog(new PremiumPackInstalledTextProvider()), Executor, KeyActivations, PayPal(),
                 FastSpring(new FvdFastSpringContextualCommerceLinkGenerator(Country, PaymentAnalytics, Environment)),
                 new FvdRemoveBrandingPackFormsTextProvider(), new PremiumPackFeaturesTextProvider(), Reactivation(),
                 new FvdGiraffeDisplayCondition(() => ShowDiscountOffer), Gift, Analytics, PaymentParameters, new FvdPackOffersFactory(Currency),
                 prices, prices);
         }
 
-        public IFvdSuperSalePackSellingWizardFactory FvdSuperSale(IPack pack = null)
+        public IFvdSuperSalePackSellingWizardFactory FvdSuperSale()
         {
-            return new FvdSuperSalePackSellingWizardFactory(pack ?? new SuperSalePack(new LicenseKeyStore(), LicenseServer), Navigator, KeyTexts,
-                new AlreadyHaveKeyTextProvidersFactory(), LicenseServer, Dialog(new SuperSalePackInstalledTextProvider()), Executor,
+            var licenseServer = new LicenseServer();
+            return new FvdSuperSalePackSellingWizardFactory(new SuperSalePack(new LicenseKeyStore(), licenseServer), Navigator, KeyTexts,
+                new AlreadyHaveKeyTextProvidersFactory(), licenseServer, Dialog(new SuperSalePackInstalledTextProvider()), Executor,
                 KeyActivations, Analytics, UnlimitedPrices("SuperSale"), PayPal(), FastSpring(), InAppFastSpring(),
                 new AlwaysNotCompatibleCompatibilityChecker(), Reactivation(), new ReferralSystemService(Browser, new CultureInfo(Culture)),
                 Offers, Currency, OfferAnalytics, new SuperSalePacksSetModel(SuperSalePacksSet.GoldBrandingPremium, 39.95, 19.95),
                 new CultureInfo(Culture));
         }
 
-        public IInfinitePackSellingWizardFactory Infinite(IPack pack = null)
+        public IInfinitePackSellingWizardFactory Infinite()
         {
+            var licenseServer = new LicenseServer();
             var prices = UnlimitedPrices("Infinite");
-            return new InfinitePackSellingWizardFactory(NewPack(pack), Navigator, Currency, prices, prices, KeyTexts, LicenseServer,
+            return new InfinitePackSellingWizardFactory(NewPack(licenseServer), Navigator, Currency, prices, prices, KeyTexts, licenseServer,
                 Dialog(new InfinitePackInstalledTextProvider()), Executor, KeyActivations, Analytics, PayPal(),
                 FastSpring(new FacFastSpringLinkGenerator()), Reactivation());
         }
 
-        public IAlreadyHaveKeyWizardFactory AlreadyHaveKey(IPack pack = null)
+        public IAlreadyHaveKeyWizardFactory AlreadyHaveKey()
         {
-            return new AlreadyHaveKeyWizardFactory(pack ?? new GoldPack(new LicenseKeyStore(), LicenseServer), Navigator,
-                new AlreadyHaveKeyTextProvidersFactory(), LicenseServer, Reactivation(), KeyActivations,
+            var licenseServer = new LicenseServer();
+            return new AlreadyHaveKeyWizardFactory(new GoldPack(new LicenseKeyStore(), licenseServer), "Gold Pack", Navigator,
+                new AlreadyHaveKeyTextProvidersFactory(), licenseServer, Reactivation(), KeyActivations,
                 Dialog(new GoldPackInstalledTextProvider()), Analytics, new HostApplicationShortName("FVD"));
         }
 

@@ -21,7 +21,7 @@ namespace Example
         private const string Help = @"commands:
   Start... [source]     start a wizard through the manager, e.g. StartGoldPackSellingWizard FromMenu
   StartFvcSuperSalePackSellingWizard, StartPremiumPackSellingWizard [WithBarrier],
-  StartInfinitePackSellingWizard [WithoutBarrier|EnterKeyInstalled]   wizards the manager does not hold
+  StartInfinitePackSellingWizard [WithoutBarrier]   wizards the manager does not hold
   show                  the current screen's texts;  commands: its commands
   <Command>             run a command of the current screen, e.g. PayPalCommand
   set <Property> <value> e.g. set Key ABC-123
@@ -73,6 +73,7 @@ namespace Example
             manager.MegaPackEverywhereSellingWizardCompleted += () => Completed("MegaPackEverywhereSellingWizard");
             manager.GoldPackThroughExitOfferSellingWizardCompleted += () => Completed("GoldPackThroughExitOfferSellingWizard");
             manager.TrialExitOfferSellingWizardCompleted += () => Completed("TrialExitOfferSellingWizard");
+            manager.TrialExitOfferSellingWizard_OfferDeclined += () => Completed("TrialExitOfferSellingWizard", "declined");
 
             Console.WriteLine("type help for the commands");
             string line;
@@ -120,6 +121,12 @@ namespace Example
                         wizard.GetType().GetEvent("Completed").AddEventHandler(wizard, (Action)(() => Completed(name)));
                     }
                 }
+                // A declined exit offer ends with OfferDeclined, not Completed.
+                var exitOffer = manager.GoldPackThroughExitOfferSellingWizard;
+                if (exitOffer != null && Hooked.Add(exitOffer))
+                {
+                    exitOffer.OfferDeclined += () => Completed("GoldPackThroughExitOfferSellingWizard", "declined");
+                }
                 return;
             }
 
@@ -141,9 +148,7 @@ namespace Example
                 case "StartInfinitePackSellingWizard":
                     var infinite = host.Infinite().CreateInstance();
                     infinite.Completed += () => Completed("InfinitePackSellingWizard");
-                    if (argument == "WithoutBarrier") infinite.StartWithoutBarrier();
-                    else if (argument == "EnterKeyInstalled") infinite.ShowEnterKeyInstalled();
-                    else infinite.Start();
+                    if (argument == "WithoutBarrier") infinite.StartWithoutBarrier(); else infinite.Start();
                     return;
                 case "offers":
                     PrintOffers(host);
@@ -215,11 +220,11 @@ namespace Example
         }
 
         /// <summary>
-        /// The host closes the windows a finished wizard leaves open.
+        /// The host closes the windows a finished or declined wizard leaves open.
         /// </summary>
-        private static void Completed(string wizard)
+        private static void Completed(string wizard, string outcome = "completed")
         {
-            Console.WriteLine("completed: " + wizard);
+            Console.WriteLine(outcome + ": " + wizard);
             foreach (var window in _navigator.OpenViewModels.ToList())
             {
                 _navigator.CloseByInstance(window);

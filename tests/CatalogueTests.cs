@@ -232,8 +232,7 @@ namespace Tests
                 PayPal(), FastSpring(), new FacFastSpringLinkGenerator(), new FacFastspringWithPaypalLinkGenerator(),
                 new FvdFastSpringContextualCommerceLinkGenerator("US", new PaymentAnalyticsRecorder(), Staging)
             };
-            // The downloader's remove branding discount offer, as FvdRemoveBrandingPackSellingWizardFactory builds it.
-            var unsold = new Offer(9.95, Products.RemoveBrandingPack, PackType.DravotoRemoveBrandingPack, OfferType.Discount);
+            var unsold = new Offer(9.95, Products.FvdRemoveBrandingPackSale, PackType.DravotoRemoveBrandingPack, OfferType.Discount);
 
             foreach (var generator in generators)
             {

@@ -142,6 +142,26 @@ namespace Tests
         }
 
         [Fact]
+        public void PremiumDiscountOfferPaysThePremiumPackSaleThenAsksForTheKey()
+        {
+            foreach (var (command, product, price) in new[] { ("PayPalCommand", "item_name=premiumpacksale", "amount=29.95"), ("PayWithCardCommand", "/premiumpacksale?", "price=29.95") })
+            {
+                var wizard = Premium(new UnlimitedDownloadsGift(isObtained: true));
+                var completed = 0;
+                wizard.Completed += () => completed++;
+                wizard.Start();
+                Press("CloseCommand");
+                Press(command);
+
+                Assert.Contains(product, _browser.LastUrl.AbsoluteUri);
+                Assert.Contains(price, _browser.LastUrl.AbsoluteUri);
+                Assert.Equal(PremiumPackSellingState.EnterKeyFromDiscount, wizard.State);
+                Press("CloseCommand");
+                Assert.Equal(1, completed);
+            }
+        }
+
+        [Fact]
         public void PremiumBarrierAcceptGivesWayToOfferAndCloseSkipsObtainedGift()
         {
             var accepted = Premium(new UnlimitedDownloadsGift());
@@ -263,13 +283,45 @@ namespace Tests
             Assert.Equal(1, completed);
         }
 
+        private IAlreadyHaveKeyWizard AlreadyHaveKey(KeyActivationStatistics statistics) => new AlreadyHaveKeyWizardFactory(
+            new GoldPack(new LicenseKeyStore(), _licenseServer), "Gold Pack", _navigator, new AlreadyHaveKeyTextProvidersFactory(), _licenseServer,
+            Reactivation(), statistics, new NotifyDialogShowerConsole(new GoldPackInstalledTextProvider()), _analytics,
+            new HostApplicationShortName("FVD")).CreateInstance();
+
+        [Fact]
+        public void ActivationWindowsOfEveryTypeShowEachMessageFilledIn()
+        {
+            AlreadyHaveKey(new KeyActivationStatistics()).Start();
+            var texts = new AlreadyHaveKeyTextProvidersFactory();
+            var windows = new[] { (AlreadyHaveKeyViewModel)_navigator.Current,
+                new AlreadyHaveKeyViewModel(texts.Create(AlreadyHaveKeyTextProviderType.SuperSale)),
+                new AlreadyHaveKeyViewModel(texts.Create(AlreadyHaveKeyTextProviderType.SuperSpeed)) };
+            var results = new[] { new KeyValidationResult(true, false, Key, false, false, false), new KeyValidationResult(false, false, Key, false, false, false),
+                new KeyValidationResult(true, false, Key, false, false, false, isKeyActivatedOnThisPc: true),
+                new KeyValidationResult(true, false, Key, false, true, false), new KeyValidationResult(true, false, Key, true, false, false),
+                new KeyValidationResult(true, false, Key, false, false, true) };
+
+            foreach (var window in windows)
+            {
+                var shown = new List<string> { window.Title, window.EnterKeyOrEmail, window.Text };
+                window.Key = Key;
+                foreach (var result in results)
+                {
+                    window.KeyValidationResult = result;
+                    shown.Add(window.Text);
+                }
+                Assert.All(shown, text => Assert.False(string.IsNullOrEmpty(text) || text.Contains("%"), text));
+                Assert.Equal(shown.Count, shown.Distinct().Count());
+            }
+            windows[0].KeyValidationResult = results[0];
+            Assert.Equal("Gold Pack was installed successfully.", windows[0].Text);
+        }
+
         [Fact]
         public void AlreadyHaveKeyWizardChecksTypedKeyAndReportsCancel()
         {
             var statistics = new KeyActivationStatistics();
-            var wizard = new AlreadyHaveKeyWizardFactory(new GoldPack(new LicenseKeyStore(), _licenseServer), _navigator,
-                new AlreadyHaveKeyTextProvidersFactory(), _licenseServer, Reactivation(), statistics,
-                new NotifyDialogShowerConsole(new GoldPackInstalledTextProvider()), _analytics, new HostApplicationShortName("FVD")).CreateInstance();
+            var wizard = AlreadyHaveKey(statistics);
 
             wizard.Start();
             var window = Assert.IsType<AlreadyHaveKeyViewModel>(_navigator.Current);

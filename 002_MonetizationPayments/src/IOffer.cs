@@ -228,7 +228,7 @@ namespace Monetization.Payments
         RemoveBrandingAllAccess = RemoveBrandingPackUnlimited,
         RemoveBrandingOneMonth = RemoveBrandingPackOneMonthSecondPositionSubscriptionPromotion,
         RemoveBrandingOneWeek = RemoveBrandingPackOneWeekSubscriptionPromotion,
-        RemoveBrandingPack = FvdRemoveBrandingPackSale,
+        RemoveBrandingPack = VideoWeb,
         RemoveBrandingSalePack = RemoveBrandingPackSale,
         SubtitlesPack = SubtitlesPackSale,
         SubtitlesPackAllAccess = SubtitlesPackUnlimited,

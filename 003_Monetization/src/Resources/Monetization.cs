@@ -21,6 +21,8 @@ namespace Monetization.Resources
 
         internal static string AlreadyActivatedKeyMessage => ResourceManager.GetString("AlreadyActivatedKeyMessage", Culture);
 
+        internal static string AlreadyInstalledOnCurrentPcKeyMessage => ResourceManager.GetString("AlreadyInstalledOnCurrentPcKeyMessage", Culture);
+
         internal static string CarambaForGoldPack => ResourceManager.GetString("CarambaForGoldPack", Culture);
 
         internal static string CarambaForMegaPackEverywhere => ResourceManager.GetString("CarambaForMegaPackEverywhere", Culture);
@@ -38,6 +40,8 @@ namespace Monetization.Resources
         internal static string ChooseSubscriptionPlanTextFirstRow => ResourceManager.GetString("ChooseSubscriptionPlanTextFirstRow", Culture);
 
         internal static string ChooseSubscriptionPlanTextSecondRow => ResourceManager.GetString("ChooseSubscriptionPlanTextSecondRow", Culture);
+
+        internal static string CommonActivationWindowTitle => ResourceManager.GetString("CommonActivationWindowTitle", Culture);
 
         internal static string DiscountForThisPack => ResourceManager.GetString("DiscountForThisPack", Culture);
 

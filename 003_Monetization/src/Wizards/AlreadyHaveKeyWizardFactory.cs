@@ -11,11 +11,12 @@ namespace Monetization.Wizards
 {
     /// <summary>
     /// Builds the common activation window wizard. Each call gets its own UI service and text
-    /// provider; the services held in the fields are shared.
+    /// provider, pointed at the pack by its name; the services held in the fields are shared.
     /// </summary>
     public class AlreadyHaveKeyWizardFactory : IAlreadyHaveKeyWizardFactory
     {
         private readonly IPack _pack;
+        private readonly string _packName;
         private readonly INavigator _navigator;
         private readonly IAlreadyHaveKeyTextProvidersFactory _alreadyHaveKeyTextProvidersFactory;
         private readonly ILicenseChecker _licenseChecker;
@@ -26,6 +27,7 @@ namespace Monetization.Wizards
         private readonly IApplicationShortNameProvider _applicationShortNameProvider;
 
         public AlreadyHaveKeyWizardFactory(IPack pack,
+            string packName,
             INavigator navigator,
             IAlreadyHaveKeyTextProvidersFactory alreadyHaveKeyTextProvidersFactory,
             ILicenseChecker licenseChecker,
@@ -36,6 +38,7 @@ namespace Monetization.Wizards
             IApplicationShortNameProvider applicationShortNameProvider)
         {
             _pack = pack;
+            _packName = packName;
             _navigator = navigator;
             _alreadyHaveKeyTextProvidersFactory = alreadyHaveKeyTextProvidersFactory;
             _licenseChecker = licenseChecker;
@@ -48,9 +51,11 @@ namespace Monetization.Wizards
 
         public IAlreadyHaveKeyWizard CreateInstance()
         {
+            var textProvider = _alreadyHaveKeyTextProvidersFactory.Create(AlreadyHaveKeyTextProviderType.CommonActivationWindow);
+            textProvider.PackName = _packName;
             return new AlreadyHaveKeyWizard(_pack,
                 new AlreadyHaveKeyUiService(_navigator),
-                _alreadyHaveKeyTextProvidersFactory.Create(AlreadyHaveKeyTextProviderType.CommonActivationWindow),
+                textProvider,
                 _licenseChecker,
                 _reactivateKeyService,
                 _keyActivationStatisticsSender,

@@ -3,8 +3,8 @@ using System;
 namespace Monetization.Services.TextProviders
 {
     /// <summary>
-    /// Fills the key texts from resources as KeyValidationTextProvider(validKeyMessage) does; the
-    /// title and thank-you text follow the window's type.
+    /// Fills the key texts from resources; the title and thank-you text follow the window's type.
+    /// The common window's thank-you text names the pack set in PackName.
     /// </summary>
     public class AlreadyHaveKeyTextProvidersFactory : IAlreadyHaveKeyTextProvidersFactory
     {
@@ -13,7 +13,7 @@ namespace Monetization.Services.TextProviders
             switch (type)
             {
                 case AlreadyHaveKeyTextProviderType.CommonActivationWindow:
-                    return Create(Resources.Monetization.PackInstalledWindowTitle, Resources.Monetization.PackInstalledWindowText);
+                    return Create(Resources.Monetization.CommonActivationWindowTitle, Resources.Monetization.PackInstalledWindowText);
                 case AlreadyHaveKeyTextProviderType.SuperSale:
                     return Create(Resources.Monetization.FVCInstallDravotoVideoConverterSuperSalePack, Resources.Monetization.MsgSuperSalePackActivatedText);
                 case AlreadyHaveKeyTextProviderType.SuperSpeed:
@@ -26,7 +26,7 @@ namespace Monetization.Services.TextProviders
         private static IAlreadyHaveKeyTextProvider Create(string title, string thankYouText)
         {
             return new AlreadyHaveKeyTextProvider(title, Resources.Monetization.EmptyKeyMessage, thankYouText, Resources.Monetization.IllegalKeyMessage,
-                Resources.Monetization.AlreadyActivatedKeyMessage, string.Empty, Resources.Monetization.UnsuccessfulCaseHandlingInstructionsMessage,
+                Resources.Monetization.AlreadyActivatedKeyMessage, Resources.Monetization.AlreadyInstalledOnCurrentPcKeyMessage, Resources.Monetization.UnsuccessfulCaseHandlingInstructionsMessage,
                 Resources.Monetization.EnterKeyOrEmailMessage, Resources.Monetization.KeyHasExpiredText);
         }
     }
