@@ -1,5 +1,5 @@
 // Stand-in for the host's notice dialog (INotifyDialogShower), e.g. "pack installed": prints the
-// title, text and button caption of its pack's texts and counts how often it was shown.
+// title, text and button caption of its pack's texts.
 using System;
 using Common.DravotoDialogs;
 using Monetization.Services.TextProviders.PackInstalled;
@@ -15,11 +15,8 @@ namespace Stubs
             _textProvider = textProvider;
         }
 
-        public int TimesShown { get; private set; }
-
         public void Show()
         {
-            TimesShown++;
             Console.WriteLine("dialog: " + _textProvider.PackInstalledWindowTitle + " - "
                 + _textProvider.PackInstalledWindowText + " [" + _textProvider.PackInstalledButtonText + "]");
         }

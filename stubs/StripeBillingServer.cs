@@ -1,8 +1,7 @@
 // Stand-in for Stripe's card token API and the vendor's billing backend (IStripePaymentsClient).
 // A card is checked the way Stripe checks it (number by the Luhn rule, month 1-12, year not past,
 // CVC of 3 or 4 digits) and a good card gets a one-use token. The account is unpaid: every charge
-// and subscription is declined, unless Paid is set, which only test code may do. Amounts below
-// 0.50 and unknown tokens are refused as Stripe errors.
+// and subscription is declined. Amounts below 0.50 and unknown tokens are refused as Stripe errors.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,11 +17,6 @@ namespace Stubs
     public class StripeBillingServer : IStripePaymentsClient
     {
         private readonly HashSet<string> _tokens = new HashSet<string>();
-
-        /// <summary>
-        /// False: every card is declined. Only test code may set it.
-        /// </summary>
-        public bool Paid { get; set; }
 
         public Task<HttpResponseMessage> ExecuteCardAuthorizationRequest(string number, string month, string year, string cvc)
         {
@@ -75,9 +69,7 @@ namespace Stubs
                 return Transaction(HttpStatusCode.BadRequest, CompletionResult.StripeError, "Amount must be at least 0.50 " + offer.Currency.ToCurrencyCode());
             }
 
-            return Paid
-                ? Answer(HttpStatusCode.OK, "{}")
-                : Transaction((HttpStatusCode) 402, CompletionResult.Error, "Your card was declined.");
+            return Transaction((HttpStatusCode) 402, CompletionResult.Error, "Your card was declined.");
         }
 
         private static bool IsValidCardNumber(string number)

@@ -149,8 +149,7 @@ namespace Tests
         [Fact]
         public async Task StripeCardPaymentIsDeclinedByTheUnpaidAccountAndSucceedsOnlyWhenPaid()
         {
-            var billing = new StripeBillingServer();
-            var stripe = new StripePayments(billing);
+            var stripe = new StripePayments(new StripeBillingServer());
             var lifetime = new Offer(29.95, Products.GoldPackUnlimited, PackType.Gold, OfferType.Unlimited);
             Customer Customer(string number = "4242 4242 4242 4242", string month = "12", string year = "2099", string cvc = "123") =>
                 new Customer { Email = "user@example.com", Country = "US", Card = new CardInfo { Number = number, Month = month, Year = year, CVC = cvc } };
@@ -165,7 +164,7 @@ namespace Tests
             Assert.Equal(StripeOperationStatus.InvalidCVC, (await stripe.Pay(lifetime, Customer(cvc: "12"))).Status);
             Assert.Equal(StripeOperationStatus.Fail, (await stripe.Pay(new Offer(0.1, Products.GoldPackUnlimited, PackType.Gold, OfferType.Unlimited), Customer())).Status);
 
-            billing.Paid = true;
+            stripe = new StripePayments(new PaidStripeAccount());
             Assert.Equal(StripeOperationStatus.Success, (await stripe.Pay(lifetime, Customer())).Status);
             var monthly = new SubscriptionOffer(1.95, Products.GoldPackOneMonthSubscription, PackType.Gold, OfferType.SubscriptionMonth, subscriptionPrice: 9.95);
             Assert.Equal(StripeOperationStatus.Success, (await stripe.Pay(monthly, Customer())).Status);

@@ -88,12 +88,12 @@ namespace Tests
             var discount = new DiscountOfferViewModelFactory(new Offer(14.95, Products.GoldPackSale, PackType.Gold, OfferType.Unlimited),
                 new GiraffeOfferTextProvider("Gold Pack", 50, 14.95, "$"), forms);
             var ui = new PackSaleUiService(new PackViewModelsFactory(_keyTexts, forms, new GoldPackFeaturesTextProvider(),
-                new DefaultOfferDesignProvider(), discount, Offers, isReferralSystemEnabled: true), _navigator, null);
+                new DefaultOfferDesignProvider(), discount, Offers, isRemoveLogoAndSpeedUpExperimentUsed: true), _navigator, null);
             ui.InitializeViewModels(_wizard, _wizard);
             return ui;
         }
 
-        private StripeShoppingCartViewModel ShowCart(PackSaleUiService ui, StripeBillingServer stripe, IOffer offer, RecordingAnalytics analytics)
+        private StripeShoppingCartViewModel ShowCart(PackSaleUiService ui, IStripePaymentsClient stripe, IOffer offer, RecordingAnalytics analytics)
         {
             var factory = new StripeShoppingCartViewModelFactory(_navigator, new StripeCheckoutTextProviderFactory(), new StripePayments(stripe),
                 new StripeLegalDocumentsOpener(new UrlOpenerConsole()), analytics, new HostEmailValidator());
@@ -163,7 +163,7 @@ namespace Tests
             Assert.Equal(_keyTexts.IllegalKeyText, pane.Text);
             Assert.True(pane.IsCrossVisible);
             Assert.False(pane.EnterKeyCommand.CanExecute(null));
-            Assert.True(((EnterKeyViewModel)pane).GetFreeKeyVisibility);
+            Assert.False(((EnterKeyViewModel)pane).GetFreeKeyVisibility);
 
             ui.ApplyKeyValidationResult(new KeyValidationResult(true, false, "ABCD", false, true, false, canReactivate: true));
             Assert.Equal(_keyTexts.HasAlreadyBeenActivatedText, pane.Text);
@@ -275,7 +275,7 @@ namespace Tests
         public async Task PaidCardShowsSuccessAndClosesTheCart()
         {
             var ui = GoldPackScreens();
-            var stripe = new StripeBillingServer { Paid = true };
+            var stripe = new PaidStripeAccount();
             var cart = ShowCart(ui, stripe, new Offer(19.95, Products.WebPackUnlimited, PackType.Web, OfferType.Unlimited), new RecordingAnalytics());
             var states = new List<StripeShoppingCartState>();
             cart.PropertyChanged += (sender, args) => { if (args.PropertyName == "State") states.Add(cart.State); };

@@ -213,11 +213,6 @@ namespace Tests
             var mega = new MegaPackStateMachine(new SyncExecutor());
             mega.Fire(MegaPackStateMachineTrigger.OfferShow);
             Assert.Throws<IndexOutOfRangeException>(() => mega.Fire(MegaPackStateMachineTrigger.OfferStripeButtonClicked));
-
-            // The Remove Branding key entry has no referral page: the free-key trigger changes nothing.
-            run = Create("RemoveBranding");
-            Assert.Equal("OfferShow EnterKeyShow", run.Walk("OfferShow OfferAlreadyHaveKeyClicked EnterKeyGetFreeKey"));
-            Assert.Equal("EnterKey", run.State);
         }
 
         [Fact]

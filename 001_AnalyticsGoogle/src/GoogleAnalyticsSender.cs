@@ -18,6 +18,8 @@ using Analytics.Google.DSL;
 using Common.App;
 using Toggling;
 using Application = Common.App.Application;
+using MegaPackEverywhere = Analytics.Events.FVC.SplitTests.MegaPackEverywhere;
+using RemoveLogoAndSpeedUpEvents = Analytics.Events.FVC.SplitTests.RemoveLogoAndSpeedUpEvents;
 
 namespace Analytics.Google
 {

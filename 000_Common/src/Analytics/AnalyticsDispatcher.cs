@@ -17,9 +17,6 @@ namespace Analytics
 
         private readonly IAnalyticsSender[] _senders;
 
-        // Senders keep unsynchronized state (sent-once keys, held events), so calls are serialized.
-        private readonly object _locker = new object();
-
         public AnalyticsDispatcher(IEnumerable<IAnalyticsSender> senders)
         {
             _senders = senders.ToArray();
@@ -27,36 +24,30 @@ namespace Analytics
 
         public void HandleEvent(IEvent e)
         {
-            lock (_locker)
+            foreach (var sender in _senders)
             {
-                foreach (var sender in _senders)
+                try
                 {
-                    try
-                    {
-                        sender.Send(e);
-                    }
-                    catch (Exception ex)
-                    {
-                        Logger.Error(ex, "Analytics sender {0} failed on {1}", sender.GetType().Name, e?.GetType().Name);
-                    }
+                    sender.Send(e);
+                }
+                catch (Exception ex)
+                {
+                    Logger.Error(ex, "Analytics sender {0} failed on {1}", sender.GetType().Name, e?.GetType().Name);
                 }
             }
         }
 
         public void HandleApplicationShutdown()
         {
-            lock (_locker)
+            foreach (var handler in _senders.OfType<IApplicationShutdownHandler>())
             {
-                foreach (var handler in _senders.OfType<IApplicationShutdownHandler>())
+                try
                 {
-                    try
-                    {
-                        handler.HandleApplicationShutdown();
-                    }
-                    catch (Exception ex)
-                    {
-                        Logger.Error(ex, "Analytics sender {0} failed at shutdown", handler.GetType().Name);
-                    }
+                    handler.HandleApplicationShutdown();
+                }
+                catch (Exception ex)
+                {
+                    Logger.Error(ex, "Analytics sender {0} failed at shutdown", handler.GetType().Name);
                 }
             }
         }

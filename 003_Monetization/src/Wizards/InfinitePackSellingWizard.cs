@@ -249,8 +249,6 @@ namespace Monetization.Wizards
         private void ShowSuccessDialog(object sender, EventArgs e)
         {
             _packSaleUiService.ShowSuccessDialog();
-            // Nothing reports the notice's OK button, so the wizard completes once Show returns.
-            _stateMachine.Fire(InfinitePackStateMachineTrigger.SuccessDialogOkClicked);
         }
 
         private void EnterKeyInstalled(object sender, KeyChangedEventArgs e)

@@ -12,7 +12,7 @@ namespace Common.Commands
 
         public DelegateCommand(Action<T> execute)
         {
-            _execute = execute ?? throw new ArgumentNullException(nameof(execute));
+            _execute = execute;
         }
 
         public event EventHandler CanExecuteChanged;

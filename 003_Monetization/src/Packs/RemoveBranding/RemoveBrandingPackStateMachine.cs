@@ -145,12 +145,10 @@ namespace Monetization.Packs.RemoveBranding
             //------------------------------------------
             // ENTER KEY BEHAVIOURS:
 
-            // There is no referral page for this pack, so the free-key link changes nothing.
             _stateMachine.Configure(RemoveBrandingPackSellingState.EnterKey)
                 .Permit(RemoveBrandingPackStateMachineTrigger.CloseClicked, RemoveBrandingPackSellingState.DiscountOffer)
                 .Permit(RemoveBrandingPackStateMachineTrigger.EnterKeyTyping, RemoveBrandingPackSellingState.EnterKeyTyping)
                 .Permit(RemoveBrandingPackStateMachineTrigger.EnterKeyGetKey, RemoveBrandingPackSellingState.Offer)
-                .Ignore(RemoveBrandingPackStateMachineTrigger.EnterKeyGetFreeKey)
                 .OnEntry(OnEnterKeyShow);
 
             // Asking for a key here returns to the discount offer, while the plain key screen goes
@@ -159,7 +157,6 @@ namespace Monetization.Packs.RemoveBranding
                 .Permit(RemoveBrandingPackStateMachineTrigger.CloseClicked, RemoveBrandingPackSellingState.Completed)
                 .Permit(RemoveBrandingPackStateMachineTrigger.EnterKeyTyping, RemoveBrandingPackSellingState.EnterKeyTypingFromDiscount)
                 .Permit(RemoveBrandingPackStateMachineTrigger.EnterKeyGetKey, RemoveBrandingPackSellingState.DiscountOffer)
-                .Ignore(RemoveBrandingPackStateMachineTrigger.EnterKeyGetFreeKey)
                 .OnEntry(OnEnterKeyShow);
 
             _stateMachine.Configure(RemoveBrandingPackSellingState.EnterKeyTyping)
@@ -167,7 +164,6 @@ namespace Monetization.Packs.RemoveBranding
                 .Permit(RemoveBrandingPackStateMachineTrigger.CloseClicked, RemoveBrandingPackSellingState.DiscountOffer)
                 .Permit(RemoveBrandingPackStateMachineTrigger.EnterKeyAccept, RemoveBrandingPackSellingState.EnterKeyAccept)
                 .Permit(RemoveBrandingPackStateMachineTrigger.EnterKeyGetKey, RemoveBrandingPackSellingState.Offer)
-                .Ignore(RemoveBrandingPackStateMachineTrigger.EnterKeyGetFreeKey)
                 .OnEntryFrom(WrapTriggerWithParameters(RemoveBrandingPackStateMachineTrigger.EnterKeyTyping), OnEnterKeyTyping);
 
             _stateMachine.Configure(RemoveBrandingPackSellingState.EnterKeyTypingFromDiscount)
@@ -175,7 +171,6 @@ namespace Monetization.Packs.RemoveBranding
                 .Permit(RemoveBrandingPackStateMachineTrigger.CloseClicked, RemoveBrandingPackSellingState.Completed)
                 .Permit(RemoveBrandingPackStateMachineTrigger.EnterKeyAccept, RemoveBrandingPackSellingState.EnterKeyAccept)
                 .Permit(RemoveBrandingPackStateMachineTrigger.EnterKeyGetKey, RemoveBrandingPackSellingState.DiscountOffer)
-                .Ignore(RemoveBrandingPackStateMachineTrigger.EnterKeyGetFreeKey)
                 .OnEntryFrom(WrapTriggerWithParameters(RemoveBrandingPackStateMachineTrigger.EnterKeyTyping), OnEnterKeyTyping);
 
             // Both typing paths meet here, so closing after a key is accepted always completes,

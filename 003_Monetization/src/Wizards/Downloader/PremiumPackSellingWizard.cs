@@ -326,8 +326,6 @@ namespace Monetization.Wizards.Downloader
         private void ShowSuccessDialog(object sender, EventArgs e)
         {
             _packSaleUiService.ShowSuccessDialog();
-            // Nothing reports the notice's OK button, so the wizard completes once Show returns.
-            _stateMachine.Fire(PremiumPackStateMachineTrigger.SuccessDialogOkClicked);
         }
 
         private void EnterKeyInstalled(object sender, KeyChangedEventArgs e)

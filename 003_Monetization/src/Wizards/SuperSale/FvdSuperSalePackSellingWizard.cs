@@ -238,8 +238,6 @@ namespace Monetization.Wizards.SuperSale
         private void ShowSuccessDialog(object sender, EventArgs e)
         {
             _packSaleUiService.ShowSuccessDialog();
-            // Nothing reports the notice's OK button, so the wizard completes once Show returns.
-            _fvdSuperSalePackStateMachine.Fire(FvdSuperSalePackStateMachineTrigger.SuccessDialogOkClicked);
         }
 
         private void EnterKeyInstalled(object sender, KeyChangedEventArgs e)
