@@ -144,7 +144,8 @@ namespace Tests
         [Fact]
         public void PremiumDiscountOfferPaysThePremiumPackSaleThenAsksForTheKey()
         {
-            foreach (var (command, product, price) in new[] { ("PayPalCommand", "item_name=premiumpacksale", "amount=29.95"), ("PayWithCardCommand", "/premiumpacksale?", "price=29.95") })
+            var payments = new[] { ("PayPalCommand", "item_name=premiumpacksale", "amount=29.95"), ("PayWithCardCommand", "/premiumpacksale?", "price=29.95") };
+            foreach (var (command, product, price) in payments)
             {
                 var wizard = Premium(new UnlimitedDownloadsGift(isObtained: true));
                 var completed = 0;

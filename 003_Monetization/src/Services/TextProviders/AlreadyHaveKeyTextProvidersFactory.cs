@@ -26,8 +26,9 @@ namespace Monetization.Services.TextProviders
         private static IAlreadyHaveKeyTextProvider Create(string title, string thankYouText)
         {
             return new AlreadyHaveKeyTextProvider(title, Resources.Monetization.EmptyKeyMessage, thankYouText, Resources.Monetization.IllegalKeyMessage,
-                Resources.Monetization.AlreadyActivatedKeyMessage, Resources.Monetization.AlreadyInstalledOnCurrentPcKeyMessage, Resources.Monetization.UnsuccessfulCaseHandlingInstructionsMessage,
-                Resources.Monetization.EnterKeyOrEmailMessage, Resources.Monetization.KeyHasExpiredText);
+                Resources.Monetization.AlreadyActivatedKeyMessage, Resources.Monetization.AlreadyInstalledOnCurrentPcKeyMessage,
+                Resources.Monetization.UnsuccessfulCaseHandlingInstructionsMessage, Resources.Monetization.EnterKeyOrEmailMessage,
+                Resources.Monetization.KeyHasExpiredText);
         }
     }
 }
