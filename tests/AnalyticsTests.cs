@@ -160,7 +160,7 @@ namespace Tests
         public void ThrowingSenderStopsNeitherTheOtherSendersNorTheCaller()
         {
             var recorder = new RecordingSender();
-            var hub = new AnalyticsDispatcher(new IAnalyticsSender[] { CreateSender(), recorder });
+            var hub = new AnalyticsDispatcher(new IAnalyticsSender[] { new ThrowingSender(), CreateSender(), recorder });
             var exitOfferEvent = new ExitOfferEventsFactory(App.Fac).CreateKingLevelOpenedEvent();
 
             hub.HandleEvent(exitOfferEvent);
@@ -168,6 +168,14 @@ namespace Tests
 
             Assert.Same(exitOfferEvent, Assert.Single(recorder.Events));
             Assert.True(recorder.WasShutDown);
+            // The audio converter's exit offer goes to its own tracking id.
+            var hit = Assert.Single(OwnHits());
+            Assert.Equal(("UA-00000000-51", "Exit Popup", "exit_popup_show"), (hit["tid"], hit["ec"], hit["ea"]));
+        }
+
+        private class ThrowingSender : IAnalyticsSender
+        {
+            public bool Send(IEvent e) => throw new NotSupportedException();
         }
 
         private class RecordingSender : IAnalyticsSender, IApplicationShutdownHandler

@@ -133,7 +133,14 @@ namespace Analytics.Google
 					// Each wait is capped at 10 seconds, so shutdown can block for up to about 20
 					// seconds. ToArray takes a snapshot because continuations remove tasks from
 					// the list.
-					Task.WaitAll(_runningRequests.ToArray(), TimeSpan.FromSeconds(10));
+					// A request that faulted must not keep the held events from being sent.
+					try
+					{
+						Task.WaitAll(_runningRequests.ToArray(), TimeSpan.FromSeconds(10));
+					}
+					catch (AggregateException)
+					{
+					}
 					SendDelayedEvents();
 					Task.WaitAll(_runningRequests.ToArray(), TimeSpan.FromSeconds(10));
 				}
@@ -951,12 +958,16 @@ namespace Analytics.Google
 		private void SendGoogleAnalyticsEventForExitOffer(App app, string category, string action, string label = null)
 		{
 			string trackingId;
-			// Only Fvc and Fvd map to a tracking id. Any other app throws NotSupportedException
-			// out of Send.
+			// Fvc, Fac and Fvd each map to a tracking id, as in GetExitOfferGaCategory. Any other
+			// app throws NotSupportedException out of Send.
 			switch (app)
 			{
 				case App.Fvc:
 					trackingId = GoldPackSalesPipelineTrackingId;
+					break;
+
+				case App.Fac:
+					trackingId = FacExperimentsTrackingId;
 					break;
 
 				case App.Fvd:
