@@ -108,7 +108,7 @@ namespace Tests
 
             Assert.Equal(new[] { OfferType.SubscriptionMonth, OfferType.SubscriptionSixMonths, OfferType.Unlimited }, mega.Select(o => o.Type).ToArray());
             Assert.Equal(new[] { Products.VideoSuper1Month, Products.VideoSuper6Months }, mega.Take(2).Select(o => o.Product).ToArray());
-            Assert.Equal(new[] { 4.95, 0d }, everywhere.Select(o => o.RenewalPrice).ToArray());
+            Assert.Equal(new[] { 4.95, 9.95 }, everywhere.Select(o => o.RenewalPrice).ToArray());
             Assert.Equal(new[] { OfferType.SubscriptionMonth, OfferType.SubscriptionSixMonths, OfferType.Unlimited }, premium.Select(o => o.Type).ToArray());
             Assert.Equal(new[] { 4.95, 9.95, 29.95 }, premium.Select(o => o.Price).ToArray());
             Assert.All(premium, o => Assert.Equal(0d, o.PreviousPrice));

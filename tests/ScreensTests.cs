@@ -197,6 +197,36 @@ namespace Tests
         }
 
         [Fact]
+        public void ExitOfferClosedByItsOwnButtonOpensAgainOnTheNextShow()
+        {
+            var ui = new ExitOfferSaleUiService(new ExitOfferViewModelsFactory(_keyTexts, new ExitOfferTexts(), Offers, false), _navigator, null);
+            ui.InitializeViewModels(_wizard, _wizard);
+            ui.ShowOffer();
+
+            ((ExitOfferViewModel)ui.ContainerViewModel.OfferViewModel).CloseCommand.Execute(null);
+            Assert.Empty(_navigator.OpenViewModels);
+
+            ui.ShowEnterKey();
+            Assert.Same(ui.ContainerViewModel, Assert.Single(_navigator.OpenViewModels));
+        }
+
+        /// <summary>
+        /// The exit offer's own text provider reads WPF's Application, which Mono lacks.
+        /// </summary>
+        private sealed class ExitOfferTexts : IExitOfferTextProvider
+        {
+            public string PurchaseHeader => "Exit offer";
+            public string OfferHeader { get; }
+            public string OfferSubheaderPart1 { get; }
+            public string OfferSubheaderPart2 { get; }
+            public string OfferSubheaderPart3 { get; }
+            public List<string> OfferFeatures { get; }
+            public string OfferFooterHeader { get; }
+            public string PayPalButtonText { get; }
+            public string PayWithCardButtonText { get; }
+        }
+
+        [Fact]
         public void AlreadyHaveKeyWindowReportsTypingAcceptAndCancel()
         {
             var texts = new AlreadyHaveKeyTextProvider("Enter key", "Type your key", "%PackName% is yours", "Illegal key", "Activated elsewhere",

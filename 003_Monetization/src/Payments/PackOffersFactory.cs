@@ -164,7 +164,8 @@ namespace Monetization.Payments
                 PackType.Mega,
                 OfferType.FirstBoxSecondPosition,
                 _currency,
-                crossedOutPrice: crossedOutSubscriptionPricesProvider.GetCrossedOutLongPeriodPrice());
+                crossedOutPrice: crossedOutSubscriptionPricesProvider.GetCrossedOutLongPeriodPrice(),
+                subscriptionPrice: subscriptionPricesProvider.GetLongPeriodPrice());
 
             var megaPackEverywhereOffer2 = new Offer(
                 subscriptionPricesProvider.GetUnlimitedPeriodPrice(),

@@ -145,8 +145,11 @@ namespace Monetization.Services.KingLevel
             // are closed through the container's close event.
             if (ContainerViewModel.OfferViewModel is ExitOfferViewModel)
             {
-                ((ExitOfferViewModel) ContainerViewModel.OfferViewModel).OnCloseButtonClicked +=
-                    () => _navigator.CloseByInstance(ContainerViewModel);
+                ((ExitOfferViewModel) ContainerViewModel.OfferViewModel).OnCloseButtonClicked += () =>
+                {
+                    _navigator.CloseByInstance(ContainerViewModel);
+                    _containerViewVisible = false;
+                };
             }
 
             ContainerViewModel.OfferViewModel.OnAlreadyHaveKeyButtonClicked += offerHandler.HandleAlreadyHaveKey;
