@@ -90,19 +90,24 @@ namespace Tests
         }
 
         [Fact]
-        public void StoredGroupIsLoadedWithoutRollAndUnknownForcedNameIsIgnored()
+        public void StoredGroupIsLoadedWithoutRollAndUnknownForcedOrStoredNameIsIgnored()
         {
             var storage = new SettingsVariantStorage();
             storage.Save("dynamicPrice", "VariantC");
+            // A stored group that the test no longer declares counts as none: the test rolls again.
+            storage.Save("megaPackEverywhere", "Removed");
             var service = Service("[{\"Name\":\"DynamicPrice\",\"ForcedVariantName\":\"VariantZ\"}]", storage);
-            var rolled = false;
-            service.SplitTestRolledFirstTime += t => rolled = true;
+            var rolled = new List<string>();
+            service.SplitTestRolledFirstTime += t => rolled.Add(t.Identifier);
             service.AddSplitTest<DynamicPriceSplitTest>();
+            service.AddSplitTest<MegaPackEverywhereSplitTest>();
             service.Initialize();
 
             Assert.Same(DynamicPriceSplitTest.Groups.VariantC, service.GetSplitTest<DynamicPriceSplitTest>().CurrentGroup);
-            Assert.False(rolled);
             Assert.Equal("VariantC", storage.Load("dynamicPrice"));
+            Assert.Same(MegaPackEverywhereSplitTest.Groups.Enabled, service.GetSplitTest<MegaPackEverywhereSplitTest>().CurrentGroup);
+            Assert.Equal(new[] { "MegaPackEverywhere" }, rolled);
+            Assert.Equal("Enabled", storage.Load("megaPackEverywhere"));
         }
 
         [Fact]

@@ -176,9 +176,9 @@ namespace SplitTesting
                 currentGroup = forcedGroup;
                 wasForced = true;
             }
-            else if (_storage.ValueExists(splitTest.StorageKey)) // Simple read from storage and initialize
-                currentGroup = splitTest.TestGroups.FirstOrDefault(x => x.GroupName == _storage.Load(splitTest.StorageKey));
-            else // Storage doesn't contain record about test - initialize , roll the dice and save. May be its a new test for old users
+            else if (_storage.ValueExists(splitTest.StorageKey) && splitTest.TestGroups.FirstOrDefault(x => x.GroupName == _storage.Load(splitTest.StorageKey)) is SplitTestGroup storedGroup) // Simple read from storage and initialize
+                currentGroup = storedGroup;
+            else // Storage doesn't contain record about test, or holds a group the test no longer declares - initialize , roll the dice and save. May be its a new test for old users
             {
                 if (splitTest is Tests.RemoveAssociationsSplitTest)
                 {
