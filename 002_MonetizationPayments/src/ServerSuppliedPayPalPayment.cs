@@ -68,7 +68,8 @@ namespace Monetization.Payments
             _cultureInfo = cultureInfo;
             _environmentProvider = environmentProvider;
             _analytics = analytics;
-            _httpClient = httpClient;
+            // A null client falls back to one of the payment's own, reused by every link it generates.
+            _httpClient = httpClient ?? new HttpClient(new ProgramIdentificatorHandler());
             _currency = currency;
             _uriProvider = uriProvider;
             _discountAmount = discountAmount;
@@ -118,9 +119,9 @@ namespace Monetization.Payments
 
             try
             {
-                // A null client falls back to a new one. Blocking on Result wraps failures in an
-                // AggregateException, which is why the filter below tests InnerException.
-                response = (_httpClient ?? new HttpClient(new ProgramIdentificatorHandler())).GetStringAsync(formattedUrl).Result;
+                // Blocking on Result wraps failures in an AggregateException, which is why the
+                // filter below tests InnerException.
+                response = _httpClient.GetStringAsync(formattedUrl).Result;
             }
             catch (Exception ex) when (ex.InnerException is HttpRequestException || ex.InnerException is System.Threading.Tasks.TaskCanceledException)
             {
