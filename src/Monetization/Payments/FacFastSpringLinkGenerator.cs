@@ -1,4 +1,3 @@
-using Common.ApplicationPaymentSession;
 using Common.Tools;
 using System;
 

@@ -1,7 +1,5 @@
 using System;
 using Analytics;
-using Common.ApplicationPaymentSession;
-using Common.PayPalAPIClient;
 using Common.Tools;
 using Monetization.Payments.DefaultPaymentUriProviders;
 using SplitTesting;

@@ -1,5 +1,3 @@
-using Monetization.Payments.Packs.Common;
-
 namespace Monetization.Services.TextProviders
 {
     /// <summary>

@@ -1,5 +1,0 @@
-// Declares the namespace Monetization.Payments.Packs.Common, which the duration constraint text
-// provider interfaces import; no type in it is used.
-namespace Monetization.Payments.Packs.Common
-{
-}
