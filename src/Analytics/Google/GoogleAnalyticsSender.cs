@@ -17,7 +17,6 @@ using Analytics.Events.ProductUpdater;
 using Analytics.Google.DSL;
 using Common.App;
 using Toggling;
-using Application = Common.App.Application;
 using MegaPackEverywhere = Analytics.Events.FVC.SplitTests.MegaPackEverywhere;
 using RemoveLogoAndSpeedUpEvents = Analytics.Events.FVC.SplitTests.RemoveLogoAndSpeedUpEvents;
 
@@ -84,7 +83,7 @@ namespace Analytics.Google
 		private readonly HttpClient _httpClient;
 		private readonly List<Task> _runningRequests = new List<Task>();
 		private readonly string _clientId;
-		private readonly HashSet<string> _eventHashes = new HashSet<string>();
+		private readonly HashSet<string> _sentEventKeys = new HashSet<string>();
 
 		private readonly object _locker = new object();
 		private readonly IList<IDelayedEvent> _delayedEvents = new List<IDelayedEvent>();
@@ -321,12 +320,12 @@ namespace Analytics.Google
 					SendGoogleAnalyticsEvent(GoldPackSalesPipelineTrackingId, GetCategoryForCustomWatermarkTaggedEvent(goldPackFastSpringUnlimitedClickEvent), "gold_19_price_selected", "card");
 					break;
 
-				case GoldPackPayPalOneYearClickEvent goldPackPaypalOneYearClickEvent:
-					SendGoogleAnalyticsEvent(GoldPackSalesPipelineTrackingId, GetCategoryForCustomWatermarkTaggedEvent(goldPackPaypalOneYearClickEvent), "gold_9_price_selected", "paypal");
+				case GoldPackPayPalOneYearClickEvent goldPackPayPalOneYearClickEvent:
+					SendGoogleAnalyticsEvent(GoldPackSalesPipelineTrackingId, GetCategoryForCustomWatermarkTaggedEvent(goldPackPayPalOneYearClickEvent), "gold_9_price_selected", "paypal");
 					break;
 
-				case GoldPackPayPalUnlimitedClickEvent goldPackPaypalUnlimitedClickEvent:
-					SendGoogleAnalyticsEvent(GoldPackSalesPipelineTrackingId, GetCategoryForCustomWatermarkTaggedEvent(goldPackPaypalUnlimitedClickEvent), "gold_19_price_selected", "paypal");
+				case GoldPackPayPalUnlimitedClickEvent goldPackPayPalUnlimitedClickEvent:
+					SendGoogleAnalyticsEvent(GoldPackSalesPipelineTrackingId, GetCategoryForCustomWatermarkTaggedEvent(goldPackPayPalUnlimitedClickEvent), "gold_19_price_selected", "paypal");
 					break;
 
 				case SubtitlesPackShowWizardFromMenuEvent subtitlesPackShowWizardFromMenuEvent:
@@ -628,9 +627,9 @@ namespace Analytics.Google
 
 				case PayabilityRateDeterminationEvent payabilityRateDeterminationEvent:
 					// Elapsed is truncated to whole seconds. For example, 12.9 s is sent as "12",
-					// and the status enum name is lowercased into the action, such as
-					// "determination_" plus the status.
-					SendGoogleAnalyticsEvent(FvcExperimentsTrackingId, FvcPayabilityRate, string.Format("determination_{0}", payabilityRateDeterminationEvent.Status.ToString().ToLowerInvariant()), ((int)payabilityRateDeterminationEvent.Elapsed.TotalSeconds).ToString());
+					// and the status is lowercased into the action, such as "determination_" plus
+					// the status.
+					SendGoogleAnalyticsEvent(FvcExperimentsTrackingId, FvcPayabilityRate, string.Format("determination_{0}", payabilityRateDeterminationEvent.Status.ToLowerInvariant()), ((int)payabilityRateDeterminationEvent.Elapsed.TotalSeconds).ToString());
 					break;
 
 				case RemoteExperimentDeterminationEvent remoteExperimentDeterminationEvent:
@@ -741,13 +740,13 @@ namespace Analytics.Google
 
 				case AdvancedCrossSaleSplitTestFvdClickPayOnPaymentButtonEvent advancedCrossSaleSplitTestFvdClickPayOnPaymentButtonEvent:
 				{
-					var advancedCrossSaleSplitTestFvdClickPayOnPaymentButtonEventSplitTestGroup = advancedCrossSaleSplitTestFvdClickPayOnPaymentButtonEvent.SplitTestGroup.GroupName;
+					var group = advancedCrossSaleSplitTestFvdClickPayOnPaymentButtonEvent.SplitTestGroup.GroupName;
 					var packName = advancedCrossSaleSplitTestFvdClickPayOnPaymentButtonEvent.PackName;
 					var paySystem = advancedCrossSaleSplitTestFvdClickPayOnPaymentButtonEvent.PaySystem;
 					var paymentType = advancedCrossSaleSplitTestFvdClickPayOnPaymentButtonEvent.PaymentType;
 					// The label order is payment type, pay system, pack, then group. This differs
 					// from the discount case above, which puts the pack name first.
-					SendGoogleAnalyticsEvent(FvdExperimentsTrackingId, FvdAdvancedCrossSell, "pay_selected", string.Format("{0}_{1}_{2}_{3}", paymentType, paySystem, packName, advancedCrossSaleSplitTestFvdClickPayOnPaymentButtonEventSplitTestGroup));
+					SendGoogleAnalyticsEvent(FvdExperimentsTrackingId, FvdAdvancedCrossSell, "pay_selected", string.Format("{0}_{1}_{2}_{3}", paymentType, paySystem, packName, group));
 					break;
 				}
 
@@ -818,16 +817,15 @@ namespace Analytics.Google
 					break;
 
 				case SiteIdMappedEvent siteIdMappedEvent:
-					var eventAction = siteIdMappedEvent.Success ? "site_id_map_success" : "site_id_map_fail";
-					SendGoogleAnalyticsEvent(FvcExperimentsTrackingId, "Seamless Analytics", eventAction);
+					SendGoogleAnalyticsEvent(FvcExperimentsTrackingId, "Seamless Analytics", siteIdMappedEvent.Success ? "site_id_map_success" : "site_id_map_fail");
 					break;
 
 				case MegaPackEverywhere.FirstStartEvent firstStartEvent:
 					SendGoogleAnalyticsEvent(FvcExperimentsTrackingId, MegaPackEverywhere, "first_open_fvc", firstStartEvent.Group.GroupName);
 					break;
 
-				case MegaPackEverywhere.ShowOfferEvent firstStartEvent:
-					SendGoogleAnalyticsEvent(FvcExperimentsTrackingId, MegaPackEverywhere, "show_offer", firstStartEvent.Group.GroupName);
+				case MegaPackEverywhere.ShowOfferEvent showOfferEvent:
+					SendGoogleAnalyticsEvent(FvcExperimentsTrackingId, MegaPackEverywhere, "show_offer", showOfferEvent.Group.GroupName);
 					break;
 
 				case MegaPackEverywhere.PaySelectedEvent paySelectedEvent:
@@ -874,8 +872,8 @@ namespace Analytics.Google
 					SendGoogleAnalyticsEvent(FvcExperimentsTrackingId, "GoldAndSpeedStripeShoppingCart", "show_shopping_cart", stripeShoppingCartShowEvent.Product);
 					break;
 
-				case StripeShoppingCartClickEvent StripeShoppingCartClickEvent:
-					SendGoogleAnalyticsEvent(FvcExperimentsTrackingId, "GoldAndSpeedStripeShoppingCart", "click_pay", StripeShoppingCartClickEvent.Product);
+				case StripeShoppingCartClickEvent stripeShoppingCartClickEvent:
+					SendGoogleAnalyticsEvent(FvcExperimentsTrackingId, "GoldAndSpeedStripeShoppingCart", "click_pay", stripeShoppingCartClickEvent.Product);
 					break;
 
 				case RemoveLogoAndSpeedUpEvents.FirstStartEvent removeLogoAndSpeedUpEventsFirstStartEvent:
@@ -896,7 +894,7 @@ namespace Analytics.Google
 
 				case RemoveLogoAndSpeedUpEvents.ClickSpeedUpOfferEvent removeLogoAndSpeedUpEventsClickSpeedUpOfferEvent:
 					// The action depends on which variant was active when the click happened.
-					SendGoogleAnalyticsEvent(FvcExperimentsTrackingId, RemoveLogoAndSpeedUp, removeLogoAndSpeedUpEventsClickSpeedUpOfferEvent.RemoveLogaAndSpeedUpEnabled ? "click_remove_logo_and_speedup" : "click_boost_your_speed");
+					SendGoogleAnalyticsEvent(FvcExperimentsTrackingId, RemoveLogoAndSpeedUp, removeLogoAndSpeedUpEventsClickSpeedUpOfferEvent.RemoveLogoAndSpeedUpEnabled ? "click_remove_logo_and_speedup" : "click_boost_your_speed");
 					break;
 
 				case RemoveLogoAndSpeedUpEvents.ShowFakeSavingEvent _:
@@ -1026,7 +1024,7 @@ namespace Analytics.Google
 			// Deduplication lasts for the whole lifetime of this sender because keys are never
 			// removed. The same form shown again in the same wizard session is reported only once,
 			// while a new wizard session id reports it again.
-			if (_eventHashes.Contains(eventKey))
+			if (_sentEventKeys.Contains(eventKey))
 			{
 				return;
 			}
@@ -1034,13 +1032,13 @@ namespace Analytics.Google
 			SendGoogleAnalyticsEvent(trackingId, category, action, label);
 			// The key is recorded only after the send call returns. If building or starting the
 			// request throws, the key is not stored and a later call retries the event.
-			_eventHashes.Add(eventKey);
+			_sentEventKeys.Add(eventKey);
 		}
 
 		private void SendEventInternal(GoogleAnalyticsEventInfo analyticsEventInfo)
 		{
 			// A SessionControl other than None is sent as its lowercased name, for example
-			// "start". None sends null, so that parameter is presumably left out by the builder.
+			// "start". None sends null, which the builder leaves out.
 			string sessionControl = analyticsEventInfo.SessionControl != SessionControl.None
 				? analyticsEventInfo.SessionControl.ToString().ToLower()
 				: null;
@@ -1060,7 +1058,6 @@ namespace Analytics.Google
 			// succeeded, faulted or was cancelled, so shutdown waits only on unfinished requests.
 			runningRequestTask.ContinueWith(task =>
 			{
-				var isError = task.IsFaulted;
 				RemoveRunningRequest(runningRequestTask);
 			});
 		}
@@ -1091,7 +1088,6 @@ namespace Analytics.Google
 
 			runningRequestTask.ContinueWith(task =>
 			{
-				var isError = task.IsFaulted;
 				RemoveRunningRequest(runningRequestTask);
 			});
 		}
@@ -1135,8 +1131,7 @@ namespace Analytics.Google
 
 		private void SendGoogleAnalyticsEvent(string trackingId, string category, string action, string label = null)
 		{
-			var analyticsEventInfo = new GoogleAnalyticsEventInfo(trackingId, category, action, label);
-			SendEvent(analyticsEventInfo);
+			SendEvent(new GoogleAnalyticsEventInfo(trackingId, category, action, label));
 		}
 
 		private void AddRunningRequest(Task task)
@@ -1147,15 +1142,15 @@ namespace Analytics.Google
 			}
 		}
 
-		private void RemoveRunningRequest(Task result)
+		private void RemoveRunningRequest(Task task)
 		{
 			lock (_locker)
 			{
 				// Guard for a task that is already absent, so removal never depends on being
 				// called only once.
-				if (_runningRequests.Contains(result))
+				if (_runningRequests.Contains(task))
 				{
-					_runningRequests.Remove(result);
+					_runningRequests.Remove(task);
 				}
 			}
 		}

@@ -2,11 +2,11 @@ namespace Analytics.Events.FVC.SplitTests.RemoveLogoAndSpeedUpEvents
 {
     public class ClickSpeedUpOfferEvent : IEvent
     {
-        public ClickSpeedUpOfferEvent(bool removeLogaAndSpeedUpEnabled)
+        public ClickSpeedUpOfferEvent(bool removeLogoAndSpeedUpEnabled)
         {
-            RemoveLogaAndSpeedUpEnabled = removeLogaAndSpeedUpEnabled;
+            RemoveLogoAndSpeedUpEnabled = removeLogoAndSpeedUpEnabled;
         }
 
-        public bool RemoveLogaAndSpeedUpEnabled { get; }
+        public bool RemoveLogoAndSpeedUpEnabled { get; }
     }
 }
