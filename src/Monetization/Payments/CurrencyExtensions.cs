@@ -8,9 +8,7 @@ namespace Monetization.Payments
     {
         public static string ToCurrencySign(this Currency currency)
         {
-            var result = currency == Currency.Euro ? "€" : "$";
-
-            return result;
+            return currency == Currency.Euro ? "€" : "$";
         }
 
         /// <summary>
@@ -19,9 +17,7 @@ namespace Monetization.Payments
         /// </summary>
         public static string ToCurrencyCode(this Currency currency)
         {
-            var result = currency == Currency.Euro ? "EUR" : "USD";
-
-            return result;
+            return currency == Currency.Euro ? "EUR" : "USD";
         }
     }
 }

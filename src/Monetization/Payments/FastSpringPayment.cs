@@ -14,7 +14,7 @@ namespace Monetization.Payments
         private readonly double _price;
         private readonly string _userGuid;
         private readonly string _currencyCode;
-        private readonly string _url;
+        private readonly string _urlBase;
         private readonly string _coupon;
 
         private const string OneStepUrlBase = "https://sites.fastspring.com/obsania/checkout/";
@@ -80,7 +80,7 @@ namespace Monetization.Payments
             string coupon)
             : base(webPaymentAnalyticsSender)
         {
-            _url = urlBase;
+            _urlBase = urlBase;
             _urlEnd = urlEnd;
             _price = price;
             _userGuid = userGuid;
@@ -94,7 +94,7 @@ namespace Monetization.Payments
             // 2000. Convert.ToInt32 throws on values above int.MaxValue cents.
             var priceInCents = Convert.ToInt32(Math.Round(Convert.ToDecimal(_price), 2) * 100);
             // The URL parts are joined as they are, so urlEnd must not start with a slash.
-            var paymentLink = new StringBuilder(_url + _urlEnd);
+            var paymentLink = new StringBuilder(_urlBase + _urlEnd);
             paymentLink.Append("?");
             // The tags value holds a comma-separated list, which is why total_eur is appended with
             // a comma rather than an ampersand.

@@ -109,7 +109,7 @@ namespace Monetization.Payments
         {
             var crossedOutSubscriptionPricesProvider = (ICrossedOutSubscriptionPricesProvider)subscriptionPricesProvider;
 
-            var superPackOffer0 = new SubscriptionOffer(
+            var megaPackOffer0 = new SubscriptionOffer(
                 subscriptionPricesProvider.GetInitialShortPeriodPrice(),
                 Products.VideoSuper1Month,
                 PackType.Mega,
@@ -120,7 +120,7 @@ namespace Monetization.Payments
 
             // PayPalLinkGenerator's subscription switch has no case for VideoSuper1Month or
             // VideoSuper6Months, so their PayPal payments carry a null subscription model.
-            var superPackOffer1 = new SubscriptionOffer(
+            var megaPackOffer1 = new SubscriptionOffer(
                 subscriptionPricesProvider.GetInitialLongPeriodPrice(),
                 Products.VideoSuper6Months,
                 PackType.Mega,
@@ -129,7 +129,7 @@ namespace Monetization.Payments
                 crossedOutPrice: crossedOutSubscriptionPricesProvider.GetCrossedOutLongPeriodPrice(),
                 subscriptionPrice: subscriptionPricesProvider.GetLongPeriodPrice());
 
-            var superPackOffer2 = new Offer(
+            var megaPackOffer2 = new Offer(
                 subscriptionPricesProvider.GetUnlimitedPeriodPrice(),
                 Products.DravotoVideoConverterMegaPackLifetime,
                 PackType.Mega,
@@ -137,7 +137,7 @@ namespace Monetization.Payments
                 _currency,
                 crossedOutPrice: crossedOutSubscriptionPricesProvider.GetCrossedOutUnlimitedPeriodPrice());
 
-            return new IOffer[] {superPackOffer0, superPackOffer1, superPackOffer2};
+            return new IOffer[] {megaPackOffer0, megaPackOffer1, megaPackOffer2};
         }
 
         /// <summary>
@@ -186,7 +186,7 @@ namespace Monetization.Payments
         {
             var crossedOutSubscriptionPricesProvider = (ICrossedOutSubscriptionPricesProvider)subscriptionPricesProvider;
 
-            var superPackOffer0 = new SubscriptionOffer(
+            var mp3PackOffer0 = new SubscriptionOffer(
                 subscriptionPricesProvider.GetInitialShortPeriodPrice(),
                 Products.ConversionToMp31Week,
                 PackType.Mp3,
@@ -195,7 +195,7 @@ namespace Monetization.Payments
                 crossedOutPrice: crossedOutSubscriptionPricesProvider.GetCrossedOutShortPeriodPrice(),
                 subscriptionPrice: subscriptionPricesProvider.GetShortPeriodPrice());
 
-            var superPackOffer1 = new SubscriptionOffer(
+            var mp3PackOffer1 = new SubscriptionOffer(
                 subscriptionPricesProvider.GetInitialLongPeriodPrice(),
                 Products.VideoToMp3FreeSecondPosition,
                 PackType.Mp3,
@@ -204,7 +204,7 @@ namespace Monetization.Payments
                 crossedOutPrice: crossedOutSubscriptionPricesProvider.GetCrossedOutLongPeriodPrice(),
                 subscriptionPrice: subscriptionPricesProvider.GetLongPeriodPrice());
 
-            var superPackOffer2 = new Offer(
+            var mp3PackOffer2 = new Offer(
                 subscriptionPricesProvider.GetUnlimitedPeriodPrice(),
                 Products.VideoToMp3DravotoForever,
                 PackType.Mp3,
@@ -212,7 +212,7 @@ namespace Monetization.Payments
                 _currency,
                 crossedOutPrice: crossedOutSubscriptionPricesProvider.GetCrossedOutUnlimitedPeriodPrice());
 
-            return new IOffer[] {superPackOffer0, superPackOffer1, superPackOffer2};
+            return new IOffer[] {mp3PackOffer0, mp3PackOffer1, mp3PackOffer2};
         }
 
         public IEnumerable<IOffer> GetSubtitlesPackOffers(ISubscriptionPricesProvider subscriptionPricesProvider)

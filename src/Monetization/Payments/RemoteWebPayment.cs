@@ -66,9 +66,9 @@ namespace Monetization.Payments
             }
             // A null or empty backend link also triggers the local fallback, not only a caught
             // exception.
-            var localResultPaymentLink = string.IsNullOrEmpty(resultPaymentLink) ? GenerateLinkLocally() : resultPaymentLink;
-            Logger.Info($"Generated web payment link: {localResultPaymentLink}");
-            return localResultPaymentLink;
+            var paymentLink = string.IsNullOrEmpty(resultPaymentLink) ? GenerateLinkLocally() : resultPaymentLink;
+            Logger.Info($"Generated web payment link: {paymentLink}");
+            return paymentLink;
         }
 
         private string GenerateLinkLocally()

@@ -17,7 +17,7 @@ namespace Monetization.Payments
         readonly string UrlBaseStaging = "https://staging-payments.example/api/PaymentUrl?api_version=2&price={0}&country={1}&custom={2}&product_name={3}&currency={4}";
         readonly string _productId;
         readonly double _paymentAmount;
-        readonly string _cultureInfo;
+        readonly string _cultureName;
         readonly IEnvironmentProvider _environmentProvider;
         readonly IAnalytics _analytics;
         readonly HttpClient _httpClient;
@@ -29,7 +29,7 @@ namespace Monetization.Payments
         public ServerSuppliedPayPalPayment(
             string productId,
             double paymentAmount,
-            string cultureInfo,
+            string cultureName,
             IWebPaymentAnalyticsSender webPaymentAnalyticsSender,
             IEnvironmentProvider environmentProvider,
             IAnalytics analytics,
@@ -38,7 +38,7 @@ namespace Monetization.Payments
             IUriProvider uriProvider,
             PayPalAdvancedSubscriptionModel advancedSubscription,
             double discountAmount = 0)
-            : this(productId, paymentAmount, cultureInfo, webPaymentAnalyticsSender, environmentProvider, analytics, httpClient, currency, uriProvider, discountAmount)
+            : this(productId, paymentAmount, cultureName, webPaymentAnalyticsSender, environmentProvider, analytics, httpClient, currency, uriProvider, discountAmount)
         {
             _advancedSubscription = advancedSubscription;
         }
@@ -52,7 +52,7 @@ namespace Monetization.Payments
         public ServerSuppliedPayPalPayment(
             string productId,
             double paymentAmount,
-            string cultureInfo,
+            string cultureName,
             IWebPaymentAnalyticsSender webPaymentAnalyticsSender,
             IEnvironmentProvider environmentProvider,
             IAnalytics analytics,
@@ -65,7 +65,7 @@ namespace Monetization.Payments
             AnalyticSessionGuid = Guid.Empty;
             _productId = productId;
             _paymentAmount = paymentAmount;
-            _cultureInfo = cultureInfo;
+            _cultureName = cultureName;
             _environmentProvider = environmentProvider;
             _analytics = analytics;
             // A null client falls back to one of the payment's own, reused by every link it generates.
@@ -81,7 +81,7 @@ namespace Monetization.Payments
             string urlbase = _environmentProvider.GetEnvironment() == ApplicationEnvironment.Production ? UrlBase : UrlBaseStaging;
             // Country comes from the culture name, e.g. "en-US" gives "US" and a bare "da" gives
             // "DA", then "DK" after mapping.
-            string countryCode = ConvertToPayPalCountry(ExtractCountryCode(_cultureInfo));
+            string countryCode = ConvertToPayPalCountry(ExtractCountryCode(_cultureName));
             string customString = ObjectToBase64EncodedJsonSerializator.Serialize(new { AnalyticsGuid = AnalyticSessionGuid.ToString() });
 
             var paymentAmount = _paymentAmount;
@@ -128,8 +128,7 @@ namespace Monetization.Payments
                 // When the server cannot be reached or the request times out, the stored fallback
                 // link is returned instead, built from empty query parameters, so the analytics
                 // guid and price are not carried.
-                PaymentQueryParametersModel queryParameters = new PaymentQueryParametersModel();
-                response = _uriProvider.ProvideUri(queryParameters).AbsoluteUri;
+                response = _uriProvider.ProvideUri(new PaymentQueryParametersModel()).AbsoluteUri;
 
                 _analytics?.HandleEvent(new DefaultPaypalPaymentLinkGeneratedEvent());
             }
