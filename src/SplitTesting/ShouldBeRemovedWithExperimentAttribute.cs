@@ -9,7 +9,7 @@ namespace SplitTesting
     [AttributeUsage(AttributeTargets.All)]
     public sealed class ShouldBeRemovedWithExperimentAttribute : Attribute
     {
-        public ShouldBeRemovedWithExperimentAttribute(Type t)
+        public ShouldBeRemovedWithExperimentAttribute(Type experimentType)
         {
 
         }

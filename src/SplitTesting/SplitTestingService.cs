@@ -58,16 +58,16 @@ namespace SplitTesting
         /// Requires a nested Groups type whose public static fields are SplitTestGroup values named
         /// exactly like their field, since stored and server names are matched by GroupName.
         /// </summary>
-        void CheckIfGroupsDeclaredForType(Type test)
+        void CheckIfGroupsDeclaredForType(Type testType)
         {
-            var groupsType = test.GetNestedType("Groups");
-            if (groupsType == null) throw new Exception($"Test {test.Name} doesn't contain Groups nested type");
+            var groupsType = testType.GetNestedType("Groups");
+            if (groupsType == null) throw new Exception($"Test {testType.Name} doesn't contain Groups nested type");
 
             var declaredGroups = groupsType.GetFields(BindingFlags.Public | BindingFlags.Static);
             foreach (var declaredGroup in declaredGroups)
             {
-                if (!(declaredGroup.GetValue(null) is SplitTestGroup)) throw new Exception($"{test.Name} Groups field {declaredGroup.Name} is not {nameof(SplitTestGroup)}");
-                if (declaredGroup.Name != ((SplitTestGroup)declaredGroup.GetValue(null)).GroupName) throw new Exception($"{test.Name} Groups field's name {declaredGroup.Name} is not equal to GroupName property of {nameof(SplitTestGroup)} class");
+                if (!(declaredGroup.GetValue(null) is SplitTestGroup)) throw new Exception($"{testType.Name} Groups field {declaredGroup.Name} is not {nameof(SplitTestGroup)}");
+                if (declaredGroup.Name != ((SplitTestGroup)declaredGroup.GetValue(null)).GroupName) throw new Exception($"{testType.Name} Groups field's name {declaredGroup.Name} is not equal to GroupName property of {nameof(SplitTestGroup)} class");
             }
         }
 
@@ -231,9 +231,9 @@ namespace SplitTesting
 
         static IDictionary<SplitTestGroup, int> GetDefaultDistribution(ISplitTest splitTest)
         {
-            if (splitTest is IDefaultDistribution treat)
+            if (splitTest is IDefaultDistribution testWithDefault)
             {
-                return treat.DefaultDistribution;
+                return testWithDefault.DefaultDistribution;
             }
             // Without a declared default every group gets weight 1, which is an even split.
             return splitTest.TestGroups.ToDictionary(group => group, group => 1);
