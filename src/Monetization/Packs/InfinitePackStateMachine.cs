@@ -99,9 +99,7 @@ namespace Monetization.Packs
             try
             {
                 _triggersStack.Push(trigger);
-                StateMachine<InfinitePackSellingState, InfinitePackStateMachineTrigger>.TriggerWithParameters<object> t =
-                    WrapTriggerWithParameters(trigger);
-                _stateMachine.Fire<object>(t, parameters);
+                _stateMachine.Fire<object>(WrapTriggerWithParameters(trigger), parameters);
             }
             catch (InvalidOperationException exc)
             {

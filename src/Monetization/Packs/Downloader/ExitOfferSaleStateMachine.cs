@@ -110,9 +110,7 @@ namespace Monetization.Packs.Downloader
             try
             {
                 _triggersStack.Push(trigger);
-                StateMachine<ExitOfferSellingState, ExitOfferStateMachineTrigger>.TriggerWithParameters<object> t =
-                    WrapTriggerWithParameters(trigger);
-                _stateMachine.Fire<object>(t, parameters);
+                _stateMachine.Fire<object>(WrapTriggerWithParameters(trigger), parameters);
             }
             catch (InvalidOperationException exc)
             {

@@ -175,8 +175,7 @@ namespace Monetization.Packs.ExitOfferWithStripe
 
                 // All parameters travel as one object[] argument, which is why handlers cast param
                 // to object[] and read item 0.
-                var triggerWithParams = WrapTriggerWithParameters(trigger);
-                _stateMachine.Fire<object>(triggerWithParams, parameters);
+                _stateMachine.Fire<object>(WrapTriggerWithParameters(trigger), parameters);
             }
             catch (InvalidOperationException e)
             {

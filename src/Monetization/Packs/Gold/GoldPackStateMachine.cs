@@ -205,8 +205,7 @@ namespace Monetization.Packs.Gold
             try
             {
                 _triggersStack.Push(trigger);
-                StateMachine<GoldPackSellingState, GoldPackStateMachineTrigger>.TriggerWithParameters<object> t = WrapTriggerWithParameters(trigger);
-                _stateMachine.Fire<object>(t, parameters);
+                _stateMachine.Fire<object>(WrapTriggerWithParameters(trigger), parameters);
             }
             catch (InvalidOperationException exc)
             {

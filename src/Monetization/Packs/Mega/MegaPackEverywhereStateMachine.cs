@@ -174,8 +174,7 @@ namespace Monetization.Packs.Mega
             try
             {
                 _triggersStack.Push(trigger);
-                StateMachine<MegaPackEverywhereSellingState, MegaPackEverywhereStateMachineTrigger>.TriggerWithParameters<object> t = WrapTriggerWithParameters(trigger);
-                _stateMachine.Fire<object>(t, parameters);
+                _stateMachine.Fire<object>(WrapTriggerWithParameters(trigger), parameters);
             }
             catch (InvalidOperationException exc)
             {

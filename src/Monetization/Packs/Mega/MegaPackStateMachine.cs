@@ -122,8 +122,7 @@ namespace Monetization.Packs.Mega
             try
             {
                 _triggersStack.Push(trigger);
-                StateMachine<MegaPackSellingState, MegaPackStateMachineTrigger>.TriggerWithParameters<object> t = WrapTriggerWithParameters(trigger);
-                _stateMachine.Fire<object>(t, parameters);
+                _stateMachine.Fire<object>(WrapTriggerWithParameters(trigger), parameters);
             }
             catch (InvalidOperationException exc)
             {

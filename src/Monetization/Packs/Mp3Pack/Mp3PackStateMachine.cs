@@ -205,8 +205,7 @@ namespace Monetization.Packs.Mp3Pack
             try
             {
                 _triggersStack.Push(trigger);
-                StateMachine<Mp3PackSellingState, Mp3PackStateMachineTrigger>.TriggerWithParameters<object> t = WrapTriggerWithParameters(trigger);
-                _stateMachine.Fire<object>(t, parameters);
+                _stateMachine.Fire<object>(WrapTriggerWithParameters(trigger), parameters);
             }
             catch (InvalidOperationException exc)
             {

@@ -216,13 +216,12 @@ namespace Monetization.Packs.Subtitles
                 // stack is drained only in the catch below, so an error lists every trigger fired
                 // since construction or since the previous failure, newest first.
                 _triggersStack.Push(trigger);
-                StateMachine<SubtitlesPackSellingState, SubtitlesPackStateMachineTrigger>.TriggerWithParameters<object> triggerWithParameters = WrapTriggerWithParameters(trigger);
                 // The Fire<object> overload makes the whole params array the single trigger
                 // argument, so entry handlers receive an object[] and read element 0. Example:
                 // Fire(EnterKeyTyping, "ABC") delivers new object[] { "ABC" }. Firing with no
                 // parameters delivers an empty array, and any handler that reads element 0 then
                 // throws IndexOutOfRangeException.
-                _stateMachine.Fire<object>(triggerWithParameters, parameters);
+                _stateMachine.Fire<object>(WrapTriggerWithParameters(trigger), parameters);
             }
             catch (InvalidOperationException exc)
             {

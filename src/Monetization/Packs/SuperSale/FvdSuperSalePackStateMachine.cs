@@ -107,8 +107,7 @@ namespace Monetization.Packs.SuperSale
             try
             {
                 _triggersStack.Push(trigger);
-                StateMachine<FvdSuperSalePackSellingState, FvdSuperSalePackStateMachineTrigger>.TriggerWithParameters<object> t = WrapTriggerWithParameters(trigger);
-                _stateMachine.Fire<object>(t, parameters);
+                _stateMachine.Fire<object>(WrapTriggerWithParameters(trigger), parameters);
             }
             catch (InvalidOperationException exc)
             {

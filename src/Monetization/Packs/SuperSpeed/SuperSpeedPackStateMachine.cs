@@ -232,27 +232,26 @@ namespace Monetization.Packs.SuperSpeed
             {
                 // Triggers are pushed before firing, so the one that failed heads the list.
                 _triggersStack.Push(trigger);
-                var twp = WrapTriggerWithParameters(trigger);
                 // The whole params array travels as the single object argument. Every
                 // parameterised entry handler therefore casts to object[] and reads index 0.
                 // Firing a parameterised trigger with no arguments fails there with an index
                 // error.
-                _stateMachine.Fire<object>(twp, parameters);
+                _stateMachine.Fire<object>(WrapTriggerWithParameters(trigger), parameters);
             }
             catch (System.InvalidOperationException e)
             {
-                var stackTrace = new StringBuilder();
-                stackTrace.AppendLine(e.Message);
-                stackTrace.AppendLine("Triggers stack:");
+                var errMessage = new StringBuilder();
+                errMessage.AppendLine(e.Message);
+                errMessage.AppendLine("Triggers stack:");
                 
                 SuperSpeedPackStateMachineTrigger item;
                 // Entries are removed only here, so a report lists every trigger since the
                 // previous failure, newest first.
                 while (_triggersStack.TryPop(out item))
                 {
-                    stackTrace.AppendLine(item.ToString());
+                    errMessage.AppendLine(item.ToString());
                 }
-                throw new System.InvalidOperationException(stackTrace.ToString(), e);
+                throw new System.InvalidOperationException(errMessage.ToString(), e);
             }
         }
 

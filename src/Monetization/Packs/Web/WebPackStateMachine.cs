@@ -297,11 +297,10 @@ namespace Monetization.Packs.Web
 				_triggersStack.Push(trigger);
 				// Even parameterless triggers such as CloseClicked are wrapped. Plain OnEntry
 				// actions ignore the argument.
-				StateMachine<WebPackSellingState, WebPackStateMachineTrigger>.TriggerWithParameters<object> t = WrapTriggerWithParameters(trigger);
 				// The whole parameters array is passed as the single object argument, which is why
 				// each entry action casts param to object[] and reads element 0. For example,
 				// Fire(EnterKeyTyping, "AB") hands the action new object[] { "AB" }.
-				_stateMachine.Fire<object>(t, parameters);
+				_stateMachine.Fire<object>(WrapTriggerWithParameters(trigger), parameters);
 			}
 			catch (InvalidOperationException e)
 			{
