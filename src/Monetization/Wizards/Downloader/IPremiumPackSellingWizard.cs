@@ -5,8 +5,7 @@ using Monetization.ResultHandlers;
 namespace Monetization.Wizards.Downloader
 {
     /// <summary>
-    /// The namespace is Monetization.Wizards.Downloader, not the folder name. The wizard is also an
-    /// IGiftHandler.
+    /// The wizard is also an IGiftHandler.
     /// </summary>
     public interface IPremiumPackSellingWizard :
         IOfferResultHandler,

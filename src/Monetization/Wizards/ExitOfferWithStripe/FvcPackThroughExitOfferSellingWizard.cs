@@ -17,7 +17,6 @@ using Monetization.ViewModels;
 using Monetization.Wizards.ExitOffer;
 using SplitTesting;
 using SplitTesting.Tests;
-using Guid = System.Guid;
 
 namespace Monetization.Wizards.ExitOfferWithStripe
 {
@@ -151,8 +150,7 @@ namespace Monetization.Wizards.ExitOfferWithStripe
 		/// </summary>
 		public void HandleReactivateKeyLink(string key)
 		{
-			bool isKeyReactivate = _reactivateKeyService.TryReactivateKey(key);
-			if (isKeyReactivate) {
+			if (_reactivateKeyService.TryReactivateKey(key)) {
 				_sellingPack.Activate(key);
 				_keyActivationStatisticsSender?.SendKeyActivation(key);
 				_packSaleUiService.CloseEnterKey();

@@ -247,9 +247,7 @@ namespace Monetization.Wizards.Gold
 
         private void ShowOffer(object sender, EventArgs e)
         {
-            string packName = PackType.Gold.ToString();
-
-            SendShowOfferEvent(packName);
+            SendShowOfferEvent(PackType.Gold.ToString());
             _packSaleUiService.ShowOffer();
         }
 
@@ -259,9 +257,7 @@ namespace Monetization.Wizards.Gold
             // close, so the flow ends without showing the discount.
             if (_giraffeDisplayCondition.IsApplicable())
             {
-                string packName = PackType.Gold.ToString();
-
-                SendShowDiscountOfferEvent(packName);
+                SendShowDiscountOfferEvent(PackType.Gold.ToString());
                 _packSaleUiService.ShowDiscountOffer();
             }
             else

@@ -109,7 +109,7 @@ namespace Monetization.Wizards.Gold
             // its price text all use the same currency even if the provider's answer changes
             // later.
             Currency currency = _offerCurrencyProvider.GetCurrency();
-            IEnumerable<IOffer> offerViewModels = _packOffersFactory.GetGoldPackOffers(_subscriptionPricesProvider);
+            IEnumerable<IOffer> offers = _packOffersFactory.GetGoldPackOffers(_subscriptionPricesProvider);
             // The prices provider must also implement IDiscountPriceProvider. Otherwise this cast
             // throws InvalidCastException and no wizard is created.
             IDiscountPriceProvider discountPriceProvider = (IDiscountPriceProvider)_subscriptionPricesProvider;
@@ -133,29 +133,28 @@ namespace Monetization.Wizards.Gold
                                                               packFeaturesTextProvider,
                                                               _offerDesignProvider,
                                                               discountOfferViewModelFactory,
-                                                              offers: offerViewModels,
+                                                              offers: offers,
                                                               isRemoveLogoAndSpeedUpExperimentUsed: true);
             var uiService = new PackSaleUiService(viewModelsFactory, _navigator, _dialogShower);
             // Every wizard starts in Initial. Nothing is shown until Start fires the first
             // trigger.
             var stateMachine = new GoldPackStateMachine(_asyncExecutor, GoldPackSellingState.Initial);
-            var wizard = new GoldPackSellingWizard(_goldPack,
-                                                   _goldPackLicenseChecker,
-                                                   stateMachine,
-                                                   uiService,
-                                                   _keyActivationStatisticsSender,
-                                                   _analytics,
-                                                   _payPalPaymentSystem,
-                                                   _reactivateKeyService,
-                                                   _referralSystemService,
-                                                   _giraffeDisplayCondition,
-                                                   purchaseFormSource,
-                                                   _paymentParametersBuilder,
-                                                   _offerAnalyticsSender,
-                                                   _discountOfferAnalyticsSender,
-                                                   _stripeShoppingCartViewModelFactory,
-                                                   _paymentAnalyticsSender);
-            return wizard;
+            return new GoldPackSellingWizard(_goldPack,
+                                             _goldPackLicenseChecker,
+                                             stateMachine,
+                                             uiService,
+                                             _keyActivationStatisticsSender,
+                                             _analytics,
+                                             _payPalPaymentSystem,
+                                             _reactivateKeyService,
+                                             _referralSystemService,
+                                             _giraffeDisplayCondition,
+                                             purchaseFormSource,
+                                             _paymentParametersBuilder,
+                                             _offerAnalyticsSender,
+                                             _discountOfferAnalyticsSender,
+                                             _stripeShoppingCartViewModelFactory,
+                                             _paymentAnalyticsSender);
         }
     }
 }

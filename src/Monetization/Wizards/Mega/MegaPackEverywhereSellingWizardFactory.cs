@@ -131,23 +131,22 @@ namespace Monetization.Wizards.Mega
             // constructor.
             PackSaleUiService packSaleUiService = new PackSaleUiService(packViewModelsFactory, _navigator, _dialogShower);
             // Each wizard gets a new state machine, and all of them share the async executor.
-            MegaPackEverywhereSellingWizard resultSellingWizard = new MegaPackEverywhereSellingWizard(_megaPack,
-                                                                                                       _megaPackLicenseChecker,
-                                                                                                       new MegaPackEverywhereStateMachine(_asyncExecutor),
-                                                                                                       packSaleUiService,
-                                                                                                       _keyActivationStatisticsSender,
-                                                                                                       _analytics,
-                                                                                                       _payPalPaymentSystem,
-                                                                                                       _fastSpringPaymentSystem,
-                                                                                                       _inAppFastSpringPaymentSystem,
-                                                                                                       _inAppCompatibilityChecker,
-                                                                                                       _reactivateKeyService,
-                                                                                                       _giraffeDisplayCondition,
-                                                                                                       _offerAnalyticsSender,
-                                                                                                       _paymentsParametersBuilder,
-                                                                                                       purchaseFormSource,
-                                                                                                       _discountOfferAnalyticsSender);
-            return resultSellingWizard;
+            return new MegaPackEverywhereSellingWizard(_megaPack,
+                                                        _megaPackLicenseChecker,
+                                                        new MegaPackEverywhereStateMachine(_asyncExecutor),
+                                                        packSaleUiService,
+                                                        _keyActivationStatisticsSender,
+                                                        _analytics,
+                                                        _payPalPaymentSystem,
+                                                        _fastSpringPaymentSystem,
+                                                        _inAppFastSpringPaymentSystem,
+                                                        _inAppCompatibilityChecker,
+                                                        _reactivateKeyService,
+                                                        _giraffeDisplayCondition,
+                                                        _offerAnalyticsSender,
+                                                        _paymentsParametersBuilder,
+                                                        purchaseFormSource,
+                                                        _discountOfferAnalyticsSender);
         }
     }
 }

@@ -379,31 +379,25 @@ namespace Monetization.Wizards.Mega
         }
 
         /// <summary>
-        /// The field is typed as the extendable builder, so this cast throws if it does not also
-        /// implement IPaymentParametersBuilder. The value is rewritten every time the offer is
-        /// shown.
+        /// The value is rewritten every time the offer is shown.
         /// </summary>
         private void SetAdditionalParameterToPaymentAnalyticsData()
         {
-            ((IPaymentParametersBuilder)_paymentParametersBuilder).SetAdditionalParameter("fvc_mega_pack_from", _purchaseFormSource.ToAnalyticsString());
+            _paymentParametersBuilder.SetAdditionalParameter("fvc_mega_pack_from", _purchaseFormSource.ToAnalyticsString());
         }
 
         private void StripeShoppingCartPayButtonClicked(object sender, PayButtonClickedEventArgs e)
         {
-            PayButtonClick payButtonClickEvent =
-                new PayButtonClick("Mega Pack", "Stripe", e.PaymentInfo.Offer.Type.ToString());
-            _analytics.HandleEvent(payButtonClickEvent);
+            _analytics.HandleEvent(new PayButtonClick("Mega Pack", "Stripe", e.PaymentInfo.Offer.Type.ToString()));
         }
         private void StripeShoppingCartPaymentProcessSuccessful(object sender, SuccessfulPaymentEventArgs e)
         {
-            SuccessfulPayment successfulPaymentCheckoutEvent = new SuccessfulPayment("Mega Pack", "Stripe", e.PaymentInfo.Offer.Type.ToString());
-            _analytics.HandleEvent(successfulPaymentCheckoutEvent);
+            _analytics.HandleEvent(new SuccessfulPayment("Mega Pack", "Stripe", e.PaymentInfo.Offer.Type.ToString()));
         }
 
         private void PayPalTabOpened(object sender, PayPalOpenedEventArgs e)
         {
-            PayPalOpened payPalOpenedEvent = new PayPalOpened("Mega Pack", e.PaymentInfo.Offer.Type.ToString());
-            _analytics.HandleEvent(payPalOpenedEvent);
+            _analytics.HandleEvent(new PayPalOpened("Mega Pack", e.PaymentInfo.Offer.Type.ToString()));
         }
     }
 }

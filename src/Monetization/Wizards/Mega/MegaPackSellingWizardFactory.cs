@@ -107,20 +107,19 @@ namespace Monetization.Wizards.Mega
             
             // The wizard also takes the Stripe cart factory and the web payment analytics sender,
             // which the everywhere wizard does not.
-            MegaPackSellingWizard resultSellingWizard = new MegaPackSellingWizard(_megaPack,
-                                                                                  _megaPackLicenseChecker,
-                                                                                  new MegaPackStateMachine(_asyncExecutor),
-                                                                                  packSaleUiService,
-                                                                                  _keyActivationStatisticsSender,
-                                                                                  _analytics,
-                                                                                  _payPalPaymentSystem,
-                                                                                  _reactivateKeyService,
-                                                                                  _offerAnalyticsSender,
-                                                                                  _paymentsParametersBuilder,
-                                                                                  purchaseFormSource,
-                                                                                  _stripeShoppingCartViewModelFactory,
-                                                                                  _paymentAnalyticsSender);
-            return resultSellingWizard;
+            return new MegaPackSellingWizard(_megaPack,
+                                             _megaPackLicenseChecker,
+                                             new MegaPackStateMachine(_asyncExecutor),
+                                             packSaleUiService,
+                                             _keyActivationStatisticsSender,
+                                             _analytics,
+                                             _payPalPaymentSystem,
+                                             _reactivateKeyService,
+                                             _offerAnalyticsSender,
+                                             _paymentsParametersBuilder,
+                                             purchaseFormSource,
+                                             _stripeShoppingCartViewModelFactory,
+                                             _paymentAnalyticsSender);
         }
     }
 }

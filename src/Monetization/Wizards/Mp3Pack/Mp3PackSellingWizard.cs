@@ -24,7 +24,7 @@ namespace Monetization.Wizards.Mp3Pack
     public class Mp3PackSellingWizard : IMp3PackSellingWizard, IOfferResultHandler, ICloseHandler, IEnterKeyResultHandler, IPackSellingWizardSpy, IStripeShoppingCartHandler
     {
         private readonly Guid _wizardSessionId = Guid.NewGuid();
-        private readonly IPack _goldPack;
+        private readonly IPack _mp3Pack;
         private readonly ILicenseChecker _licenseChecker;
         private readonly IMp3PackStateMachine _stateMachine;
         private readonly IPackSaleUiService _packSaleUiService;
@@ -42,7 +42,7 @@ namespace Monetization.Wizards.Mp3Pack
         private readonly IPaymentParametersBuilder _paymentParametersBuilder;
 
         public Mp3PackSellingWizard(
-            IPack goldPack,
+            IPack mp3Pack,
             ILicenseChecker licenseChecker,
             IMp3PackStateMachine stateMachine,
             IPackSaleUiService packSaleUiService,
@@ -58,7 +58,7 @@ namespace Monetization.Wizards.Mp3Pack
             IStripeShoppingCartViewModelFactory stripeShoppingCartViewModelFactory,
             IWebPaymentAnalyticsSender paymentAnalyticsSender)
         {
-            _goldPack = goldPack;
+            _mp3Pack = mp3Pack;
             _licenseChecker = licenseChecker;
             _stateMachine = stateMachine;
             _packSaleUiService = packSaleUiService;
@@ -201,7 +201,7 @@ namespace Monetization.Wizards.Mp3Pack
         {
             // The pack is activated before statistics are sent and before the success trigger
             // fires. A throwing Activate therefore leaves the dialog open and sends nothing.
-            _goldPack.Activate(e.Key);
+            _mp3Pack.Activate(e.Key);
 
             _keyActivationStatisticsSender?.SendKeyActivation(e.Key);
 
@@ -225,11 +225,11 @@ namespace Monetization.Wizards.Mp3Pack
         {
             // If the pack is already installed, the offer is skipped and the key window opens
             // showing the installed key.
-            if (_goldPack.IsInstalled)
+            if (_mp3Pack.IsInstalled)
             {
                 _stateMachine.Fire(
                     Mp3PackStateMachineTrigger.EnterKeyInstalledShow,
-                    _goldPack.GetLicense().Key);
+                    _mp3Pack.GetLicense().Key);
             }
             else
             {
@@ -278,7 +278,7 @@ namespace Monetization.Wizards.Mp3Pack
             // is shown; the pack is only activated when the service reports success.
             if (_reactivateKeyService.TryReactivateKey(key))
             {
-                _goldPack.Activate(key);
+                _mp3Pack.Activate(key);
                 _keyActivationStatisticsSender?.SendKeyActivation(key);
 
                 _packSaleUiService.CloseEnterKey();

@@ -27,7 +27,7 @@ namespace Monetization.Wizards.Mp3Pack
     /// </summary>
     public class Mp3PackSellingWizardFactory : IMp3PackSellingWizardFactory
     {
-        private readonly IPack _goldPack;
+        private readonly IPack _mp3Pack;
         private readonly INavigator _navigator;
         private readonly ISubscriptionPricesProvider _subscriptionPricesProvider;
         private readonly IOfferCurrencyProvider _offerCurrencyProvider;
@@ -50,7 +50,7 @@ namespace Monetization.Wizards.Mp3Pack
         private readonly IPaymentParametersBuilder _paymentParametersBuilder;
 
         public Mp3PackSellingWizardFactory(
-            IPack goldPack,
+            IPack mp3Pack,
             INavigator navigator,
             ISubscriptionPricesProvider subscriptionPricesProvider,
             IOfferCurrencyProvider offerCurrencyProvider,
@@ -72,7 +72,7 @@ namespace Monetization.Wizards.Mp3Pack
             IWebPaymentAnalyticsSender paymentAnalyticsSender,
             IPaymentParametersBuilder paymentParametersBuilder)
         {
-            _goldPack = goldPack;
+            _mp3Pack = mp3Pack;
             _navigator = navigator;
             _subscriptionPricesProvider = subscriptionPricesProvider;
             _offerCurrencyProvider = offerCurrencyProvider;
@@ -144,7 +144,7 @@ namespace Monetization.Wizards.Mp3Pack
                 _dialogShower);
 
             return new Mp3PackSellingWizard(
-                _goldPack,
+                _mp3Pack,
                 _licenseChecker,
                 new Monetization.Packs.Mp3Pack.Mp3PackStateMachine(
                     _executor,

@@ -101,12 +101,12 @@ namespace Monetization.Wizards.RemoveBranding {
 			switch (_state)
 			{
 				case State.NotShown:
-					// Period of -1 ms means the timer fires once. It fires after 7 s here and
+					// An infinite period means the timer fires once. It fires after 7 s here and
 					// after 30 s below. Closing in Initial throws.
-					_timer = new Timer(OnTimerElapsed, null, TimeSpan.FromSeconds(7), TimeSpan.FromMilliseconds(-1));
+					_timer = new Timer(OnTimerElapsed, null, TimeSpan.FromSeconds(7), Timeout.InfiniteTimeSpan);
 					break;
 				case State.ShownOnce:
-					_timer = new Timer(OnTimerElapsed, null, TimeSpan.FromSeconds(30), TimeSpan.FromMilliseconds(-1));
+					_timer = new Timer(OnTimerElapsed, null, TimeSpan.FromSeconds(30), Timeout.InfiniteTimeSpan);
 					break;
 				case State.Finish:
 					break;

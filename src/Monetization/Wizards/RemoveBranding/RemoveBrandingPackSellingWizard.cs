@@ -18,7 +18,6 @@ using Monetization.Services.ReactivateKey;
 using Monetization.ViewModels;
 using SplitTesting;
 using SplitTesting.Tests;
-using ShowInsertKeyWindowEvent = Analytics.Events.FVC.ShowInsertKeyWindowEvent;
 
 #endregion
 
@@ -306,10 +305,9 @@ namespace Monetization.Wizards.RemoveBranding
 			// offer.
 			if (_removeBrandingPack.IsInstalled)
 			{
-				var license = _removeBrandingPack.GetLicense();
 				_stateMachine.Fire(
 					RemoveBrandingPackStateMachineTrigger.EnterKeyInstalledShow,
-					license.Key);
+					_removeBrandingPack.GetLicense().Key);
 			}
 			else
 			{

@@ -139,8 +139,8 @@ namespace Monetization.Wizards.RemoveBranding
             // this cast throws InvalidCastException on every CreateInstance call, not at
             // construction.
             IDiscountPriceProvider priceProvider = (IDiscountPriceProvider)_subscriptionPricesProvider;
-            // Add-on offers are priced from the same provider as the discount offer below.
-            var addOns = _packOffersFactory.GetRemoveBrandingPackOffers(_subscriptionPricesProvider);
+            // The regular offers are priced from the same provider as the discount offer below.
+            var offers = _packOffersFactory.GetRemoveBrandingPackOffers(_subscriptionPricesProvider);
             // The discount offer is always Unlimited. It is priced at the discount price in the
             // currency read above.
             Offer discountOffer = new Offer(priceProvider.GetDiscountPrice(), Products.RemoveBranding,
@@ -155,7 +155,7 @@ namespace Monetization.Wizards.RemoveBranding
             // The design provider factory is invoked once per wizard, not when this factory is
             // constructed.
             PackViewModelsFactory packViewModelsFactory = new PackViewModelsFactory(_keyValidationTextProvider,
-                packFormsTextProvider, packFeaturesTextProvider, _getOfferDesignProvider(), discountOfferViewModelFactory, addOns, false,
+                packFormsTextProvider, packFeaturesTextProvider, _getOfferDesignProvider(), discountOfferViewModelFactory, offers, false,
                 _rbLimitOfferCountdown);
             PackSaleUiService packSaleUiService = new PackSaleUiService(packViewModelsFactory, _navigator,
                 _packActivationNotifyDialogShower);

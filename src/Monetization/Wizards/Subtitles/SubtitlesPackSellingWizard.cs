@@ -433,8 +433,8 @@ namespace Monetization.Wizards.Subtitles
                 }
                 _offerAnalyticsSender.SendPaySelectedEvent(offerAcceptedEventArgs.Offer, "paypal", null);
             }
-            ClickPaymentButtonEvent _clickPaymentButtonEvent = State == SubtitlesPackSellingState.OpenPayPalShoppingCartFromDiscount ? new ClickPaymentButtonEvent("Giraffe Subtitles Pack", "PP", offerAcceptedEventArgs.Offer.Type.ToString()) : new ClickPaymentButtonEvent("Subtitles Pack", "PP", offerAcceptedEventArgs.Offer.Type.ToString());
-            _analytics.HandleEvent(_clickPaymentButtonEvent);
+            ClickPaymentButtonEvent clickPaymentButtonEvent = State == SubtitlesPackSellingState.OpenPayPalShoppingCartFromDiscount ? new ClickPaymentButtonEvent("Giraffe Subtitles Pack", "PP", offerAcceptedEventArgs.Offer.Type.ToString()) : new ClickPaymentButtonEvent("Subtitles Pack", "PP", offerAcceptedEventArgs.Offer.Type.ToString());
+            _analytics.HandleEvent(clickPaymentButtonEvent);
         }
 
         /// <summary>
@@ -444,8 +444,8 @@ namespace Monetization.Wizards.Subtitles
         private void SendAnalyticsOnStripeButtonClicked(OfferAcceptedEventArgs offerAcceptedEventArgs)
         {
             _analytics.HandleEvent(new StripeShoppingCartShowEvent(offerAcceptedEventArgs.Offer.Product.ToString()));
-            ClickPaymentButtonEvent _clickPaymentButtonEvent = State == SubtitlesPackSellingState.StripeShoppingCartFromDiscount ? new ClickPaymentButtonEvent("Giraffe Subtitles Pack", "Stripe", offerAcceptedEventArgs.Offer.Type.ToString()) : new ClickPaymentButtonEvent("Subtitles Pack", "Stripe", offerAcceptedEventArgs.Offer.Type.ToString());
-            _analytics.HandleEvent(_clickPaymentButtonEvent);
+            ClickPaymentButtonEvent clickPaymentButtonEvent = State == SubtitlesPackSellingState.StripeShoppingCartFromDiscount ? new ClickPaymentButtonEvent("Giraffe Subtitles Pack", "Stripe", offerAcceptedEventArgs.Offer.Type.ToString()) : new ClickPaymentButtonEvent("Subtitles Pack", "Stripe", offerAcceptedEventArgs.Offer.Type.ToString());
+            _analytics.HandleEvent(clickPaymentButtonEvent);
         }
 
         private void StateMachineOnCloseStripeShoppingCart(object sender, EventArgs e)
@@ -463,10 +463,10 @@ namespace Monetization.Wizards.Subtitles
         {
             // This is the click event only. A successful charge is reported separately when
             // PaymentProcessSuccessful fires.
-            var successfulPayment = State == SubtitlesPackSellingState.StripeShoppingCartFromDiscount
+            var payButtonClick = State == SubtitlesPackSellingState.StripeShoppingCartFromDiscount
                 ? new PayButtonClick("Giraffe Subtitles Pack", "Stripe", e.PaymentInfo.Offer.Type.ToString())
                 : new PayButtonClick("Subtitles Pack", "Stripe", e.PaymentInfo.Offer.Type.ToString());
-            _analytics.HandleEvent(successfulPayment);
+            _analytics.HandleEvent(payButtonClick);
         }
 
         private void StripeShoppingCartPaymentProcessSuccessful(object sender, SuccessfulPaymentEventArgs e)

@@ -334,25 +334,22 @@ namespace Monetization.Wizards.SuperSale
 
         private void StripeShoppingCartPayButtonClicked(object sender, PayButtonClickedEventArgs e)
         {
-            var analyticsEvent = new PayButtonClick("Super Sale Pack", "Stripe", e.PaymentInfo.Offer.Type.ToString());
-            _analytics.HandleEvent(analyticsEvent);
+            _analytics.HandleEvent(new PayButtonClick("Super Sale Pack", "Stripe", e.PaymentInfo.Offer.Type.ToString()));
         }
 
         private void StripeShoppingCartPaymentProcessSuccessful(object sender, SuccessfulPaymentEventArgs e)
         {
-            var analyticsEvent = new SuccessfulPayment("Super Sale Pack", "Stripe", e.PaymentInfo.Offer.Type.ToString());
-            _analytics.HandleEvent(analyticsEvent);
+            _analytics.HandleEvent(new SuccessfulPayment("Super Sale Pack", "Stripe", e.PaymentInfo.Offer.Type.ToString()));
         }
 
         private void PayPalTabOpened(object sender, PayPalOpenedEventArgs e)
         {
-            var analyticsEvent = new PayPalOpened("Super Sale Pack", e.PaymentInfo.Offer.Type.ToString());
-            _analytics.HandleEvent(analyticsEvent);
+            _analytics.HandleEvent(new PayPalOpened("Super Sale Pack", e.PaymentInfo.Offer.Type.ToString()));
         }
 
         /// <summary>
-        /// packName reaches only the offer analytics sender. The two events above always report the
-        /// fixed name "Super Sale Pack" and the session id.
+        /// packName reaches only the offer analytics sender. The two events in this method always report
+        /// the fixed name "Super Sale Pack" and the session id.
         /// </summary>
         private void SendShowOfferEvent(string packName)
         {

@@ -116,7 +116,7 @@ namespace Monetization.Wizards.SuperSpeed
 
             // The discounted subscription offer is built here from the discount price. The regular
             // offers come from the pack offers factory.
-            var trialOffer = new Offer(discountPriceProvider.GetDiscountPrice(), Products.DravotoPlayerPlus,
+            var discountOffer = new Offer(discountPriceProvider.GetDiscountPrice(), Products.DravotoPlayerPlus,
                 PackType.SuperSpeed, OfferType.Subscription, currency);
 
             // The discount, the discounted price and the currency sign come from the same provider
@@ -125,7 +125,7 @@ namespace Monetization.Wizards.SuperSpeed
                 discountPriceProvider.GetDiscount(), discountPriceProvider.GetDiscountPrice(), currency.ToCurrencySign());
 
             var discountOfferViewModelFactory =
-                new DiscountOfferViewModelFactory(trialOffer, giraffeOfferTextProvider, offersTextProvider);
+                new DiscountOfferViewModelFactory(discountOffer, giraffeOfferTextProvider, offersTextProvider);
 
             var uiService = new PackSaleUiService(new PackViewModelsFactory(
                 _keyValidationTextProvider, offersTextProvider, featuresTextProvider, _offerDesignProvider,

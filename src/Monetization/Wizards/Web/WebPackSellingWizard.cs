@@ -78,9 +78,7 @@ namespace Monetization.Wizards.Web
 
             // The view models get this wizard as both result handlers, so every button press lands
             // in the Handle methods below.
-            packSaleUiService.InitializeViewModels(
-                (IOfferResultHandler)this,
-                (IEnterKeyResultHandler)this);
+            packSaleUiService.InitializeViewModels(this, this);
 
             _stateMachine.OfferShow += this.ShowOffer;
             _stateMachine.DiscountOfferShow += this.ShowDiscountOffer;
