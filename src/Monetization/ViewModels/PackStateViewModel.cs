@@ -97,6 +97,6 @@ namespace Monetization.ViewModels
 			}
 		}
 		
-		public bool IsAnimalVisible => DiscountOfferViewModel != null && ((IViewModelWithVisibility)DiscountOfferViewModel).IsVisible;
+		public bool IsAnimalVisible => DiscountOfferViewModel != null && DiscountOfferViewModel.IsVisible;
 	}
 }

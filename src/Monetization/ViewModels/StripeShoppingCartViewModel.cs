@@ -68,7 +68,7 @@ namespace Monetization.ViewModels
         private bool _isYearValid;
         private bool _isCvcValid;
         private bool _isEmailValid;
-        private bool _notFirst;
+        private bool _payPalTabWasOpened;
         private bool _isTabsVisible = true;
         private bool _isSubscriptionInfoVisible;
 
@@ -365,10 +365,10 @@ namespace Monetization.ViewModels
             {
                 if (value)
                 {
-                    _notFirst = true;
+                    _payPalTabWasOpened = true;
                     PayPalTabOpened?.Invoke(this, new PayPalOpenedEventArgs(_paymentInfo));
                 }
-                else if (_notFirst)
+                else if (_payPalTabWasOpened)
                 {
                     PayPalTabClosed?.Invoke();
                 }
