@@ -16,7 +16,7 @@ namespace Monetization.Services
         /// Barrier, gift and cart views take their view model on each call and are closed with that
         /// same instance.
         /// </summary>
-        void ShowBarrier(IBarrierViewModel barierViewModel, IBarrierHandler handler);
+        void ShowBarrier(IBarrierViewModel barrierViewModel, IBarrierHandler handler);
         void ShowGift(IGiftViewModel giftViewModel, IGiftHandler handler);
         void ShowOffer();
         void ShowDiscountOffer();

@@ -61,11 +61,11 @@ namespace Monetization.Services
             ContainerViewModel.CloseClicked += () => { _containerViewVisible = false; };
         }
 
-        public void ShowBarrier(IBarrierViewModel barierViewModel, IBarrierHandler handler)
+        public void ShowBarrier(IBarrierViewModel barrierViewModel, IBarrierHandler handler)
         {
             EnsureInitialized();
-            barierViewModel.AcceptOfferPressed += handler.HandleAccept;
-            barierViewModel.ClosePressed += handler.HandleClose;
+            barrierViewModel.AcceptOfferPressed += handler.HandleAccept;
+            barrierViewModel.ClosePressed += handler.HandleClose;
             // HandleShown runs only if the navigator raises WindowShown for a barrier view model
             // while NavigateTo is still running. The listener is removed in the finally block, so
             // a later WindowShown never reaches it.
@@ -79,7 +79,7 @@ namespace Monetization.Services
             try
             {
                 _navigator.WindowShown += onWindowShown;
-                _navigator.NavigateTo(barierViewModel);
+                _navigator.NavigateTo(barrierViewModel);
             }
             finally 
             {
@@ -150,9 +150,9 @@ namespace Monetization.Services
             // the Key setter is not called at all.
             if (!string.IsNullOrEmpty(ContainerViewModel.EnterKeyViewModel.Key))
             {
-                ((IViewModelWithVisibility)ContainerViewModel.EnterKeyViewModel).IsVisible = true;
+                ContainerViewModel.EnterKeyViewModel.IsVisible = true;
                 ContainerViewModel.EnterKeyViewModel.Key = string.Empty;
-                ((IViewModelWithVisibility)ContainerViewModel.EnterKeyViewModel).IsVisible = false;
+                ContainerViewModel.EnterKeyViewModel.IsVisible = false;
             }
             ContainerViewModel.SwitchTo(ContainerViewModel.EnterKeyViewModel);
 
@@ -186,12 +186,12 @@ namespace Monetization.Services
             // The finally block sets IsVisible back to false even if setting Key throws.
             try
             {
-                ((IViewModelWithVisibility) ContainerViewModel.EnterKeyViewModel).IsVisible = true;
+                ContainerViewModel.EnterKeyViewModel.IsVisible = true;
                 ContainerViewModel.EnterKeyViewModel.Key = key;
             }
             finally
             {
-                ((IViewModelWithVisibility) ContainerViewModel.EnterKeyViewModel).IsVisible = false;
+                ContainerViewModel.EnterKeyViewModel.IsVisible = false;
             }
             // Locks the field, then routes the installed key through ApplyKeyValidationResult so
             // it is displayed like a validated key.

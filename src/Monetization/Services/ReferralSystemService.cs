@@ -20,9 +20,9 @@ namespace Monetization.Services
         {
             // Japanese uses "jp" in the page path. Other languages use their two-letter ISO code
             // as is, e.g. "de" stays "de".
-            var urlEngCode = _cultureInfo.TwoLetterISOLanguageName == "ja" ? "jp" : _cultureInfo.TwoLetterISOLanguageName;
+            var urlLanguageCode = _cultureInfo.TwoLetterISOLanguageName == "ja" ? "jp" : _cultureInfo.TwoLetterISOLanguageName;
             
-            _urlOpener.OpenUrl(new Uri(string.Format(FreeKeyPageUrlBase, urlEngCode)));
+            _urlOpener.OpenUrl(new Uri(string.Format(FreeKeyPageUrlBase, urlLanguageCode)));
         }
     }
 }

@@ -9,7 +9,7 @@ namespace Monetization.Services.DesignProviders
     /// RBlimitedOfferSplitTest experiment.
     /// </summary>
     [ShouldBeRemovedWithExperiment(typeof(RBlimitedOfferSplitTest))]
-    public class RBLimitedAdvancedSubscriptionOfferDisignProvider : IOfferDesignProvider
+    public class RBLimitedAdvancedSubscriptionOfferDesignProvider : IOfferDesignProvider
     {
         public OfferDesign GetOfferDesign()
         {

@@ -13,21 +13,21 @@ namespace Monetization.Services.KingLevel
     public class ExitOfferViewModelsFactory : IExitOfferSaleViewModelsFactory
     {
         private readonly IKeyValidationTextProvider _keyValidationTextProvider;
-        private readonly IExitOfferTextProvider _packFormsTextProvider;
+        private readonly IExitOfferTextProvider _exitOfferTextProvider;
         private readonly IEnumerable<IOffer> _offers;
         private readonly bool _isReferralSystemEnabled;
 
-        public ExitOfferViewModelsFactory(IKeyValidationTextProvider keyValidationTextProvider, IExitOfferTextProvider packFormsTextProvider, IEnumerable<IOffer> offers, bool isReferralSystemEnabled)
+        public ExitOfferViewModelsFactory(IKeyValidationTextProvider keyValidationTextProvider, IExitOfferTextProvider exitOfferTextProvider, IEnumerable<IOffer> offers, bool isReferralSystemEnabled)
         {
             _keyValidationTextProvider = keyValidationTextProvider;
-            _packFormsTextProvider = packFormsTextProvider;
+            _exitOfferTextProvider = exitOfferTextProvider;
             _offers = offers;
             _isReferralSystemEnabled = isReferralSystemEnabled;
         }
 
         public IExitOfferStateViewModel CreatePackContainerViewModel()
         {
-            return new ExitOfferStateViewModel(_packFormsTextProvider.PurchaseHeader);
+            return new ExitOfferStateViewModel(_exitOfferTextProvider.PurchaseHeader);
         }
 
         public IEnterKeyViewModel CreateEnterKeyViewModel()
@@ -39,7 +39,7 @@ namespace Monetization.Services.KingLevel
         {
             // First() throws InvalidOperationException when offers is empty. The sequence is
             // enumerated again on every call, so a lazy sequence is evaluated each time.
-            return new ExitOfferViewModel(_offers.First(), _packFormsTextProvider);
+            return new ExitOfferViewModel(_offers.First(), _exitOfferTextProvider);
         }
     }
 }

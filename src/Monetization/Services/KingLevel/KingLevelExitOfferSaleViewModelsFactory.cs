@@ -41,8 +41,7 @@ namespace Monetization.Services.KingLevel
         {
             // First throws InvalidOperationException on an empty offers sequence, so at least one
             // offer is required; any further offers are not used.
-            var offer = _offers.First();
-            return new KingLevelOfferViewModel(offer, _packFormsTextProvider);
+            return new KingLevelOfferViewModel(_offers.First(), _packFormsTextProvider);
         }
     }
 }

@@ -45,14 +45,11 @@ namespace Monetization.Services.ReactivateKey
                 var response = _client.GetString(url);
                 var result = JsonConvert.DeserializeObject<ReactivateResponse>(response);
 
-                result = result ?? new ReactivateResponse() {IsSuccess = false, DaysBeforeNextActivation = -1, Message = "Error in url responce!"};
-
-                return result;
+                return result ?? new ReactivateResponse() {IsSuccess = false, DaysBeforeNextActivation = -1, Message = "Error in url responce!"};
             }
             catch (Exception e)
             {
-                var result = new ReactivateResponse() { IsSuccess = false, DaysBeforeNextActivation = -1, Message = e.Message };
-                return result;
+                return new ReactivateResponse() { IsSuccess = false, DaysBeforeNextActivation = -1, Message = e.Message };
             }
         }
     }

@@ -67,8 +67,8 @@ namespace Monetization.Services.ReactivateKey
 
                 // Example: with 3 days left, the dialog shows today plus 3 days in the short date
                 // pattern of the current UI culture.
-                var DateOfFirstPossibleReactivation = DateTime.Today.AddDays(reactivateResponse.DaysBeforeNextActivation).Date;
-                var msg = string.Format(_reactivateKeyTextProvider.ReactivationFailedText, DateOfFirstPossibleReactivation.ToString("d",CultureInfo.CurrentUICulture));
+                var dateOfFirstPossibleReactivation = DateTime.Today.AddDays(reactivateResponse.DaysBeforeNextActivation).Date;
+                var msg = string.Format(_reactivateKeyTextProvider.ReactivationFailedText, dateOfFirstPossibleReactivation.ToString("d",CultureInfo.CurrentUICulture));
 
                 _dravotoDialogShower.Show(_reactivateKeyTextProvider.ReactivationFailedTitleText, msg);
                 return false;

@@ -12,14 +12,14 @@ namespace Monetization.Services.TextProviders
         private readonly string _thankYouText;
 
         public AlreadyHaveKeyTextProvider(string title, string keyInstructionsText, string thankYouText, string illegalKeyText, string hasAlreadyBeenActivatedText, 
-            string hasAlreadInstalledOnCurrentPcText, string unsuccessfulCaseHandlingInstructionsText, string enterKeyOrEmailText, string keyHasExpiredText)
+            string hasAlreadyInstalledOnCurrentPcText, string unsuccessfulCaseHandlingInstructionsText, string enterKeyOrEmailText, string keyHasExpiredText)
         {
             Title = title;
             KeyInstructionsText = keyInstructionsText;
             _thankYouText = thankYouText;
             IllegalKeyText = illegalKeyText;
             HasAlreadyBeenActivatedText = hasAlreadyBeenActivatedText;
-            HasAlreadyInstalledOnCurrentPcText = hasAlreadInstalledOnCurrentPcText;
+            HasAlreadyInstalledOnCurrentPcText = hasAlreadyInstalledOnCurrentPcText;
             UnsuccessfulCaseHandlingInstructionsText = unsuccessfulCaseHandlingInstructionsText;
             EnterKeyOrEmailText = enterKeyOrEmailText;
             KeyHasExpiredText = keyHasExpiredText;
