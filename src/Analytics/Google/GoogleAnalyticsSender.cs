@@ -1056,7 +1056,7 @@ namespace Analytics.Google
 			AddRunningRequest(runningRequestTask);
 			// The request is removed from the running list once it completes, whether it
 			// succeeded, faulted or was cancelled, so shutdown waits only on unfinished requests.
-			runningRequestTask.ContinueWith(task =>
+			runningRequestTask.ContinueWith(_ =>
 			{
 				RemoveRunningRequest(runningRequestTask);
 			});
@@ -1086,7 +1086,7 @@ namespace Analytics.Google
 				continuation?.Invoke();
 			});
 
-			runningRequestTask.ContinueWith(task =>
+			runningRequestTask.ContinueWith(_ =>
 			{
 				RemoveRunningRequest(runningRequestTask);
 			});
